@@ -7,7 +7,7 @@ namespace Assets.Scripts.Db
         /// <summary>
         /// Only a boxed long counts; int and other types give null.
         /// </summary>
-        public static Nullable<long> GetNullLong(object value)
+        public static Nullable<long> GetNullLong(this object value)
         {
             if (value is long)
             {
@@ -16,7 +16,7 @@ namespace Assets.Scripts.Db
             return null;
         }
 
-        public static Nullable<float> GetNullFloat(object value)
+        public static Nullable<float> GetNullFloat(this object value)
         {
             // Throws on a null value; the parse uses the current culture, so the decimal separator
             // depends on the device locale.

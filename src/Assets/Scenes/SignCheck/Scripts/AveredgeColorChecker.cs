@@ -2,6 +2,7 @@ using OpenCVForUnity;
 using System.Linq;
 using Assets.Scenes.SignCheck.Scripts.Cascades;
 using Assets.Scripts;
+using Assets.Scenes.SignCheck.Scripts.Vuforia;
 
 namespace Assets.Scenes.SignCheck.Scripts
 {

@@ -447,9 +447,9 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
                 return -1;
 
             // Rounded mean of the run's row indexes. For example, rows 10, 11 and 12 give 11.
-            int value = Convert.ToInt32(Convert.ToDouble(indexesGroup.Sum()) / Convert.ToDouble(indexesGroup.Count()));
+            int centre = Convert.ToInt32(Convert.ToDouble(indexesGroup.Sum()) / Convert.ToDouble(indexesGroup.Count()));
 
-            return value;
+            return centre;
         }
 
 

@@ -1,0 +1,6 @@
+public static class AutoDetectScenes
+{
+    public static void Register()
+    {
+    }
+}

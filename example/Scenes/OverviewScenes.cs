@@ -1,0 +1,6 @@
+public static class OverviewScenes
+{
+    public static void Register()
+    {
+    }
+}

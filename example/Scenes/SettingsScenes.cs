@@ -1,0 +1,6 @@
+public static class SettingsScenes
+{
+    public static void Register()
+    {
+    }
+}

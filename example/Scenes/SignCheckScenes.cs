@@ -1,0 +1,6 @@
+public static class SignCheckScenes
+{
+    public static void Register()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public static class SignInfoScenes
+{
+    public static void Register()
+    {
+    }
+}

@@ -1,0 +1,95 @@
+using Assets.Resources.StringResources;
+using Assets.Scripts;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+/// <summary>
+/// The host's part of a scene: UI objects as Unity's editor would make them, each with a RectTransform.
+/// </summary>
+public static class Ui
+{
+    /// <summary>A root canvas, sized to the screen.</summary>
+    public static GameObject Root(string name)
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.AddComponent<Canvas>();
+        return go;
+    }
+
+    public static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    public static RectTransform Rect(GameObject go) => (RectTransform)go.transform;
+
+    /// <summary>Fills the parent: anchors at its corners, no size of its own.</summary>
+    public static GameObject Stretch(GameObject go)
+    {
+        var rt = Rect(go);
+        rt.anchorMin = Vector2.zero;
+        rt.anchorMax = Vector2.one;
+        rt.sizeDelta = Vector2.zero;
+        return go;
+    }
+
+    public static GameObject Sized(GameObject go, float width, float height)
+    {
+        Rect(go).sizeDelta = new Vector2(width, height);
+        return go;
+    }
+
+    public static Text Label(GameObject parent, string name, string text)
+    {
+        var label = Child(parent, name).AddComponent<Text>();
+        label.text = text;
+        return label;
+    }
+
+    /// <summary>A text from the string tables, in the language current when the scene is built.</summary>
+    public static Text Label(GameObject parent, string name, StringResources resource) =>
+        Label(parent, name, StringResourcesHelper.GetResource(resource));
+
+    public static Button Button(GameObject parent, string name, UnityAction onClick, string label = null)
+    {
+        var go = Child(parent, name);
+        go.AddComponent<Image>();
+        var button = go.AddComponent<Button>();
+        if (onClick != null) button.onClick.AddListener(onClick);
+        if (label != null) Label(go, "Text", label);
+        return button;
+    }
+
+    public static Button Button(GameObject parent, string name, UnityAction onClick, StringResources label) =>
+        Button(parent, name, onClick, StringResourcesHelper.GetResource(label));
+
+    public static RawImage RawImage(GameObject parent, string name, string texturePath = null)
+    {
+        var image = Child(parent, name).AddComponent<RawImage>();
+        if (texturePath != null) image.texture = TextureManager.GetTexture(texturePath);
+        return image;
+    }
+
+    public static Image Image(GameObject parent, string name) => Child(parent, name).AddComponent<Image>();
+
+    public static Toggle Toggle(GameObject parent, string name, StringResources label)
+    {
+        var go = Child(parent, name);
+        Label(go, "Label", label);
+        return go.AddComponent<Toggle>();
+    }
+
+    /// <summary>An input field with its children as Unity makes them: 0 Placeholder, 1 Text.</summary>
+    public static InputField InputField(GameObject parent, string name, string placeholder = "")
+    {
+        var go = Child(parent, name);
+        go.AddComponent<Image>();
+        Label(go, "Placeholder", placeholder);
+        var field = go.AddComponent<InputField>();
+        field.textComponent = Label(go, "Text", "");
+        return field;
+    }
+}

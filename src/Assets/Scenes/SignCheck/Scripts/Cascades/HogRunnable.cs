@@ -1,0 +1,6 @@
+namespace Assets.Scenes.SignCheck.Scripts.Cascades
+{
+    public class HogRunnable
+    {
+    }
+}

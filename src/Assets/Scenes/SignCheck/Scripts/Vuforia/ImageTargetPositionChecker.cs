@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Assets.Scenes.SignCheck.Scripts.Vuforia
+{
+    public class ImageTargetPositionChecker : MonoBehaviour
+    {
+        public string Name;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Assets.Scenes.SignCheck.Scripts.Vuforia
+{
+    public class OnFindTarget : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace Assets.Scenes.SignCheckHelp
+{
+    public static class SignCheckHelper
+    {
+        /// <summary>
+        /// The scene that checks a sign by camera.
+        /// </summary>
+        public static string GetSignCheckSceneName()
+        {
+            return "SignCheckSceneOpenCv";
+        }
+    }
+}

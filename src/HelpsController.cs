@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class HelpsController : MonoBehaviour
+{
+    public void InitHelpImages()
+    {
+    }
+}

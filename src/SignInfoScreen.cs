@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SignInfoScreen : MonoBehaviour
+{
+    public void UpdateScreen()
+    {
+    }
+}

@@ -1,0 +1,107 @@
+// Stand-in for UnityEngine's rendering side, which is not rebuilt: Texture/Texture2D (LoadImage
+// decodes PNG/JPEG with StbImageSharp and keeps the pixels), Material, Camera, Canvas, Animator
+// (Play records the state) and WebCamTexture (the camera shows the image file the host hands it).
+using System.IO;
+using System.Linq;
+using StbImageSharp;
+
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        public virtual int width { get; protected set; }
+        public virtual int height { get; protected set; }
+    }
+
+    /// <summary>Pixels are kept as Unity does: rows from the bottom up.</summary>
+    public class Texture2D : Texture
+    {
+        private Color32[] pixels;
+
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+            pixels = new Color32[width * height];
+        }
+
+        public bool LoadImage(byte[] data)
+        {
+            if (data == null || data.Length == 0) return false;
+            try
+            {
+                Decode(data, out int w, out int h, out pixels);
+                width = w;
+                height = h;
+                return true;
+            }
+            catch (System.Exception) { return false; }
+        }
+
+        internal static void Decode(byte[] data, out int width, out int height, out Color32[] pixels)
+        {
+            ImageResult image = ImageResult.FromMemory(data, ColorComponents.RedGreenBlueAlpha);
+            width = image.Width;
+            height = image.Height;
+            pixels = new Color32[width * height];
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                {
+                    int i = ((height - 1 - y) * width + x) * 4;
+                    pixels[y * width + x] = new Color32(image.Data[i], image.Data[i + 1], image.Data[i + 2], image.Data[i + 3]);
+                }
+        }
+
+        public Color32[] GetPixels32() => pixels;
+    }
+
+    /// <summary>The phone's camera: each frame shows the image file the host last handed it.</summary>
+    public class WebCamTexture : Texture
+    {
+        private static string file;
+        private static int w, h;
+        private static Color32[] frame;
+
+        public WebCamTexture() { }
+        public WebCamTexture(int requestedWidth, int requestedHeight) { }
+        public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight) { }
+
+        /// <summary>The host: the camera shows this image from now on.</summary>
+        public static void SetImage(string path)
+        {
+            Texture2D.Decode(File.ReadAllBytes(path), out w, out h, out frame);
+            file = path;
+        }
+
+        public bool isPlaying { get; private set; }
+        public override int width => w;
+        public override int height => h;
+        public bool didUpdateThisFrame => isPlaying && frame != null;
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
+        public Color32[] GetPixels32() => frame;
+        public override string name => file;
+    }
+
+    public class Material : Object
+    {
+        public Color color { get; set; } = Color.white;
+        public int renderQueue { get; set; }
+    }
+
+    public class Camera : Behaviour
+    {
+    }
+
+    public class Canvas : Behaviour
+    {
+    }
+
+    public class Animator : Behaviour, IDumpable
+    {
+        /// <summary>The state last played.</summary>
+        public string State { get; private set; }
+        public void Play(string stateName) => State = stateName;
+        string IDumpable.DumpInfo() => State == null ? null : "Animator " + State;
+    }
+}
