@@ -73,6 +73,7 @@ namespace UnityEngine
             Input.Reset();
             Screen.Reset();
             Application.persistentDataPath = persistentDataPath;
+            Application.SetSystemLanguage(SystemLanguage.English);
             PlayerPrefs.Load();
         }
 
