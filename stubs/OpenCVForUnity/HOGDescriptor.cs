@@ -24,6 +24,7 @@
 //   cluster's best score as its weight. finalThreshold 0 gives every hit ungrouped.
 using System;
 using System.Collections.Generic;
+using System.Numerics;
 
 namespace OpenCVForUnity
 {
@@ -78,34 +79,34 @@ namespace OpenCVForUnity
 
         void DetectLevel(Mat m, double s, double hitThreshold, int stepX, int stepY, List<Rect> rects, List<double> weights)
         {
-            int w = m.cols(), h = m.rows(), ch = Math.Min(m.channels(), 3);
+            int w = m.cols(), h = m.rows(), mch = m.channels(), ch = Math.Min(mch, 3);
             // Per pixel: magnitude, lower bin and the share of the upper bin.
             var mag = new float[w * h];
             var bin = new int[w * h];
             var frac = new float[w * h];
-            double binWidth = 180.0 / nbins;
+            float binsPerDegree = nbins / 180f;
+            byte[] d = m.data;
             for (int y = 0; y < h; y++)
             {
-                int yu = Imgproc.Reflect101(y - 1, h), yd = Imgproc.Reflect101(y + 1, h);
+                int row = m.offset + y * m.step;
+                int up = m.offset + Imgproc.Reflect101(y - 1, h) * m.step, down = m.offset + Imgproc.Reflect101(y + 1, h) * m.step;
                 for (int x = 0; x < w; x++)
                 {
-                    int xl = Imgproc.Reflect101(x - 1, w), xr = Imgproc.Reflect101(x + 1, w);
-                    int bestDx = 0, bestDy = 0, best = -1;
+                    int l = (x > 0 ? x - 1 : Math.Min(1, w - 1)) * mch, r = (x < w - 1 ? x + 1 : Math.Max(w - 2, 0)) * mch, p = x * mch;
+                    int bestDx = 0, bestDy = 0, best = 0;
                     for (int c = 0; c < ch; c++)
                     {
-                        int dx = m.data[m.At(y, xr) + c] - m.data[m.At(y, xl) + c];
-                        int dy = m.data[m.At(yd, x) + c] - m.data[m.At(yu, x) + c];
+                        int dx = d[row + r + c] - d[row + l + c], dy = d[down + p + c] - d[up + p + c];
                         if (dx * dx + dy * dy > best) { best = dx * dx + dy * dy; bestDx = dx; bestDy = dy; }
                     }
                     if (best == 0) continue;
-                    double angle = Math.Atan2(bestDy, bestDx) * 180 / Math.PI;
+                    float angle = MathF.Atan2(bestDy, bestDx) * (180 / MathF.PI);
                     if (angle < 0) angle += 180;
-                    double a = angle / binWidth - 0.5;
-                    int b0 = (int)Math.Floor(a);
-                    int i = y * w + x;
-                    frac[i] = (float)(a - b0);
-                    bin[i] = (b0 % nbins + nbins) % nbins;
-                    mag[i] = (float)Math.Sqrt(best);
+                    float a = angle * binsPerDegree - 0.5f;
+                    int b0 = (int)MathF.Floor(a), i = y * w + x;
+                    frac[i] = a - b0;
+                    bin[i] = (b0 + nbins) % nbins;
+                    mag[i] = MathF.Sqrt(best);
                 }
             }
 
@@ -143,14 +144,22 @@ namespace OpenCVForUnity
                     for (int bx = 0; bx < blocksX; bx++)
                     {
                         int o = ((wx / strideX + bx) * gy + wy / strideY) * blockLen, so = bx * colLen;
-                        float sum = 0;
-                        for (int k = 0; k < colLen; k++) sum += svm[so + k] * blocks[o + k];
-                        score += sum;
+                        score += Dot(svm, so, blocks, o, colLen);
                     }
                     if (score <= hitThreshold) continue;
                     rects.Add(new Rect((int)Math.Round(wx * s), (int)Math.Round(wy * s), (int)Math.Round(winW * s), (int)Math.Round(winH * s)));
                     weights.Add(score);
                 }
+        }
+
+        static float Dot(float[] a, int ao, float[] b, int bo, int n)
+        {
+            var acc = Vector<float>.Zero;
+            int k = 0, vn = Vector<float>.Count;
+            for (; k <= n - vn; k += vn) acc += new Vector<float>(a, ao + k) * new Vector<float>(b, bo + k);
+            float sum = Vector.Dot(acc, Vector<float>.One);
+            for (; k < n; k++) sum += a[ao + k] * b[bo + k];
+            return sum;
         }
 
         void Normalize(float[] v, int o, float eps)

@@ -77,25 +77,27 @@ namespace OpenCVForUnity
         {
             int dw = (int)dsize.width, dh = (int)dsize.height, sw = src.cols(), sh = src.rows(), ch = src.channels();
             var r = new Mat(dh, dw, src.type());
-            double kx = (double)sw / dw, ky = (double)sh / dh;
+            var x0 = new int[dw]; var x1 = new int[dw]; var wx = new double[dw];
+            for (int x = 0; x < dw; x++)
+            {
+                double fx = Math.Clamp((x + 0.5) * sw / dw - 0.5, 0, sw - 1);
+                x0[x] = (int)fx; x1[x] = Math.Min(x0[x] + 1, sw - 1); wx[x] = fx - x0[x];
+                x0[x] *= ch; x1[x] *= ch;
+            }
+            byte[] s = src.data, d = r.data;
             for (int y = 0; y < dh; y++)
             {
-                double fy = Math.Clamp((y + 0.5) * ky - 0.5, 0, sh - 1);
+                double fy = Math.Clamp((y + 0.5) * sh / dh - 0.5, 0, sh - 1);
                 int y0 = (int)fy, y1 = Math.Min(y0 + 1, sh - 1);
                 double wy = fy - y0;
+                int r0 = src.At(y0, 0), r1 = src.At(y1, 0), q = r.At(y, 0);
                 for (int x = 0; x < dw; x++)
-                {
-                    double fx = Math.Clamp((x + 0.5) * kx - 0.5, 0, sw - 1);
-                    int x0 = (int)fx, x1 = Math.Min(x0 + 1, sw - 1);
-                    double wx = fx - x0;
-                    int p00 = src.At(y0, x0), p01 = src.At(y0, x1), p10 = src.At(y1, x0), p11 = src.At(y1, x1), q = r.At(y, x);
                     for (int c = 0; c < ch; c++)
                     {
-                        double top = src.data[p00 + c] + (src.data[p01 + c] - src.data[p00 + c]) * wx;
-                        double bot = src.data[p10 + c] + (src.data[p11 + c] - src.data[p10 + c]) * wx;
-                        r.data[q + c] = Mat.Sat(top + (bot - top) * wy);
+                        double top = s[r0 + x0[x] + c] + (s[r0 + x1[x] + c] - s[r0 + x0[x] + c]) * wx[x];
+                        double bot = s[r1 + x0[x] + c] + (s[r1 + x1[x] + c] - s[r1 + x0[x] + c]) * wx[x];
+                        d[q++] = Mat.Sat(top + (bot - top) * wy);
                     }
-                }
             }
             dst.Assign(r);
         }
