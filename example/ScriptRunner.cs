@@ -134,8 +134,11 @@ public class ScriptRunner
                 output.Write(File.Exists(Mail.OutboxPath) ? File.ReadAllText(Mail.OutboxPath) : "(no mail)\n");
                 break;
             case "log":
-                foreach (var l in Host.Log.Skip(logShown)) output.WriteLine(l);
-                logShown = Host.Log.Count;
+                lock (Host.Log)
+                {
+                    foreach (var l in Host.Log.Skip(logShown)) output.WriteLine(l);
+                    logShown = Host.Log.Count;
+                }
                 break;
             default:
                 throw new ArgumentException("unknown action " + action);

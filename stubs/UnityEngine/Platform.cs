@@ -260,7 +260,11 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Host.Log.Add(message?.ToString());
+        /// <summary>Scripts' threads log too.</summary>
+        public static void Log(object message)
+        {
+            lock (Host.Log) Host.Log.Add(message?.ToString());
+        }
     }
 
     public static class Handheld
