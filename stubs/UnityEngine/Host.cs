@@ -250,6 +250,7 @@ namespace UnityEngine
             if (o is GameObject go)
             {
                 foreach (var child in go.transform.children.ToList()) DestroyNow(child.gameObject);
+                foreach (var mb in go.components.OfType<MonoBehaviour>().ToList()) Call(mb, "OnDestroy");
                 go.destroyed = true;
                 foreach (var c in go.components) c.destroyed = true;
                 if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
@@ -258,6 +259,7 @@ namespace UnityEngine
             else if (o is Transform t) DestroyNow(t.gameObject);
             else if (o is Component comp)
             {
+                if (comp is MonoBehaviour mb) Call(mb, "OnDestroy");
                 comp.destroyed = true;
                 comp.gameObject.components.Remove(comp);
             }

@@ -55,12 +55,16 @@ namespace UnityEngine
         public Color32[] GetPixels32() => pixels;
     }
 
-    /// <summary>The phone's camera: each frame shows the image file the host last handed it.</summary>
+    /// <summary>The phone's camera: each frame shows the image file the host last handed it. A still
+    /// image gives the same frame again, so didUpdateThisFrame is true only in the first frame that
+    /// shows a newly handed image.</summary>
     public class WebCamTexture : Texture
     {
         private static string file;
-        private static int w, h;
+        private static int w, h, version;
         private static Color32[] frame;
+        private int seenVersion, checkedFrame = -1;
+        private bool updated;
 
         public WebCamTexture() { }
         public WebCamTexture(int requestedWidth, int requestedHeight) { }
@@ -71,12 +75,25 @@ namespace UnityEngine
         {
             Texture2D.Decode(File.ReadAllBytes(path), out w, out h, out frame);
             file = path;
+            version++;
         }
 
         public bool isPlaying { get; private set; }
         public override int width => w;
         public override int height => h;
-        public bool didUpdateThisFrame => isPlaying && frame != null;
+        public bool didUpdateThisFrame
+        {
+            get
+            {
+                if (checkedFrame != Time.frameCount)
+                {
+                    checkedFrame = Time.frameCount;
+                    updated = isPlaying && frame != null && seenVersion != version;
+                    seenVersion = updated ? version : seenVersion;
+                }
+                return updated;
+            }
+        }
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
         public Color32[] GetPixels32() => frame;
