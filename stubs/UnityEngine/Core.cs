@@ -272,4 +272,15 @@ namespace UnityEngine
             return new Rect(origin.x + r.x * scale.x, origin.y + r.y * scale.y, r.width * scale.x, r.height * scale.y);
         }
     }
+
+    public static class RectTransformUtility
+    {
+        /// <summary>A screen point in the rect's local space (from its pivot, its own scale undone); the canvas is an overlay.</summary>
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            Rect s = rect.GetScreenRect(), r = rect.rect;
+            localPoint = new Vector2(r.x + (screenPoint.x - s.x) * r.width / s.width, r.y + (screenPoint.y - s.y) * r.height / s.height);
+            return true;
+        }
+    }
 }
