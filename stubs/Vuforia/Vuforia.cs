@@ -1,5 +1,8 @@
 // Stand-in for Vuforia, whose tracker is not rebuilt: the host says what the camera sees by setting
-// a target's status, and every registered handler hears the change.
+// a target's status, and every registered handler hears the change. Vuforia starts with the AR
+// camera of a scene (its camera opens the frame after the AR camera starts) and stops when the
+// scene goes.
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,7 +15,7 @@ namespace Vuforia
 
     public class TrackableBehaviour : MonoBehaviour
     {
-        public enum Status { NO_POSE, DETECTED, TRACKED, EXTENDED_TRACKED, NOT_FOUND }
+        public enum Status { NOT_FOUND, DETECTED, TRACKED, EXTENDED_TRACKED }
 
         private readonly List<ITrackableEventHandler> handlers = new List<ITrackableEventHandler>();
 
@@ -29,9 +32,22 @@ namespace Vuforia
         }
     }
 
+    /// <summary>The AR camera's behaviour: it starts Vuforia.</summary>
+    public class VuforiaBehaviour : MonoBehaviour
+    {
+        private IEnumerator Start()
+        {
+            yield return null;
+            VuforiaARController.Instance.HasStarted = true;
+        }
+    }
+
     public class VuforiaARController
     {
         public static VuforiaARController Instance { get; } = new VuforiaARController();
-        public bool HasStarted { get; set; }
+
+        private VuforiaARController() => Host.SceneUnloading += () => HasStarted = false;
+
+        public bool HasStarted { get; internal set; }
     }
 }
