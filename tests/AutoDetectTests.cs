@@ -29,6 +29,11 @@ public class AutoDetectTests
 
         var note = DataTransferer.TransferObject;
         Assert.Equal(("2000", "2017", "1", "vl"), (note.Nominal, note.Modification, note.Side, note.Light));
+
+        app.Run("click Canvas/Next");
+        var overview = app.Dump("Canvas");
+        Assert.Contains("Canvas/MenuPanel/Title  Text \"2000 рублей\"", overview);
+        Assert.Contains("Canvas/CanvasTouchContent/Banknote/BanknoteCanvas  Animator OnA", overview);
     }
 
     [Fact]
