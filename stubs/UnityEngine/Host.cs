@@ -72,6 +72,7 @@ namespace UnityEngine
             Time.frameCount = 0;
             Input.Reset();
             Screen.Reset();
+            WebCamTexture.Reset();
             Application.persistentDataPath = persistentDataPath;
             Application.SetSystemLanguage(SystemLanguage.English);
             PlayerPrefs.Load();

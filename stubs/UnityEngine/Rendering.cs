@@ -78,6 +78,14 @@ namespace UnityEngine
             version++;
         }
 
+        /// <summary>A new run: the camera shows nothing yet.</summary>
+        internal static void Reset()
+        {
+            file = null;
+            frame = null;
+            w = h = 0;
+        }
+
         public bool isPlaying { get; private set; }
         public override int width => w;
         public override int height => h;
