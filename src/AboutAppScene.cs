@@ -45,7 +45,7 @@ public class AboutAppScene : MonoBehaviour, IPointerClickHandler
                 Application.OpenURL("http://www.banknotes.example/");
             }
 
-            if (linkId == "PELBEFENLink")
+            if (linkId == "CBRFLink")
             {
                 Application.OpenURL("http://www.centralbank.example/press/PR/?file=22112017_155355ik2017-11-22t15_52_08.htm");
             }

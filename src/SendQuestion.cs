@@ -25,9 +25,7 @@ public class SendQuestion : MonoBehaviour
         string subject = StringResourcesHelper.GetResource(StringResources.AppName);
         string text = TextInputField.text;
         string imagePath = StringResourcesHelper.GetResource(StringResources.SendEmailAndroidNativeCaption);
-        // The arguments are passed in a different order than in the about page call: the caption
-        // goes first and the question text last.
-        Mail.SendMail(imagePath, _supportEmail, subject, text);
+        Mail.SendMail(subject, _supportEmail, text, imagePath);
 
         OnBackClick();
     }
