@@ -127,8 +127,25 @@ public class SettingsTests
         Assert.Equal("SettingsScene", Host.CurrentScene);
     }
 
+    [Fact]
+    public void SettingsFromTheOverviewReturnToIt()
+    {
+        using var app = new TestApp();
+        app.Run("click Canvas/Continue", "click Canvas/HorisontalOrientation/Banknotes", "click Canvas/Banknote2000",
+            "click Canvas/MenuPanel/Settings", "click Canvas/Language", "click Canvas/RusLang", "click Canvas/AboutApp",
+            "key Escape", "click Canvas/Back");
+        Assert.Equal("AllSignsScreen", Host.CurrentScene);
+        Assert.Contains("Canvas/MenuPanel/Title  Text \"2000 рублей\"", app.Dump());
+        app.Run("key Escape", "click Canvas/HorisontalOrientation/Banknotes", "click Canvas/Settings", "key Escape");
+        Assert.Equal("BanknotesScreen", Host.CurrentScene);
+    }
+
     [Theory]
     [InlineData(null, "FirstScene")]
+    [InlineData(Scenes.BanknotesScene, "BanknotesScreen")]
+    [InlineData(Scenes.AllSignsScene, "AllSignsScreen")]
+    [InlineData(Scenes.BanknoteInfoScene, "BanknoteInfoScreen")]
+    [InlineData(Scenes.AutoDetectScreen, "AutoDetectScene")]
     [InlineData(Scenes.FirstScene, "FirstScene")]
     [InlineData(Scenes.Settings, "SettingsScene")]
     [InlineData(Scenes.SettingsLanguage, "SettingsLanguageScene")]
@@ -142,6 +159,8 @@ public class SettingsTests
 
     [Theory]
     [InlineData("LoadScene", "FirstScene")]
+    [InlineData("BanknotesScreen", "FirstScene")]
+    [InlineData("AutoDetectScene", "FirstScene")]
     [InlineData("SettingsLanguageScene", "SettingsScene")]
     [InlineData("AboutAppScene", "SettingsScene")]
     [InlineData("SendQuestionScene", "SettingsScene")]
