@@ -14,12 +14,12 @@ using Rect = OpenCVForUnity.Rect;
 /// A camera frame drawn for the stand-in detectors: each detector answers to a dark outline 3 px thick,
 /// 3 px inside its window, on a light background; drawn at s times the window, offsets scale by s.
 /// </summary>
-public class Drawing
+public class SignCheckFrame
 {
     public readonly int W, H;
     public readonly byte[] Rgb;
 
-    public Drawing(int w = 640, int h = 480)
+    public SignCheckFrame(int w = 640, int h = 480)
     {
         W = w;
         H = h;
@@ -27,7 +27,7 @@ public class Drawing
         Fill(0, 0, w, h, 200, 200, 200);
     }
 
-    public Drawing Fill(double x, double y, double w, double h, int r, int g, int b)
+    public SignCheckFrame Fill(double x, double y, double w, double h, int r, int g, int b)
     {
         for (int j = Math.Max(0, (int)Math.Round(y)); j < Math.Min(H, (int)Math.Round(y + h)); j++)
             for (int i = Math.Max(0, (int)Math.Round(x)); i < Math.Min(W, (int)Math.Round(x + w)); i++)
@@ -41,26 +41,26 @@ public class Drawing
     }
 
     /// <summary>The outline a detector of a winW x winH window answers to, the window at (x, y) scaled by s.</summary>
-    public Drawing Outline(double x, double y, int winW, int winH, double s) =>
+    public SignCheckFrame Outline(double x, double y, int winW, int winH, double s) =>
         Fill(x + 3 * s, y + 3 * s, (winW - 6) * s, 3 * s, 30, 30, 30).Fill(x + 3 * s, y + (winH - 6) * s, (winW - 6) * s, 3 * s, 30, 30, 30)
             .Fill(x + 3 * s, y + 3 * s, 3 * s, (winH - 6) * s, 30, 30, 30).Fill(x + (winW - 6) * s, y + 3 * s, 3 * s, (winH - 6) * s, 30, 30, 30);
 
     /// <summary>The 2000 note seen straight: the note (88x48) and in it the moving-line mark (60x40, scale 2) with a
     /// grey line at the right (Rub2000Scanner's right line) and the green moving line at row lineRow of the mark.</summary>
-    public static Drawing Front2000(int lineRow) => new Drawing().Outline(100, 120, 88, 48, 5).Outline(325, 190, 60, 40, 2)
+    public static SignCheckFrame Front2000(int lineRow) => new SignCheckFrame().Outline(100, 120, 88, 48, 5).Outline(325, 190, 60, 40, 2)
         .Fill(421, 230, 12, 4, 150, 150, 150).Fill(439, 230, 12, 4, 150, 150, 150).Fill(349, 190 + 2 * lineRow, 72, 4, 60, 160, 60);
 
     /// <summary>Tilted: the note (96x36) and the mark (64x32).</summary>
-    public static Drawing Angle2000(int lineRow) => new Drawing().Outline(80, 150, 96, 36, 5).Outline(366, 198, 64, 32, 2)
+    public static SignCheckFrame Angle2000(int lineRow) => new SignCheckFrame().Outline(80, 150, 96, 36, 5).Outline(366, 198, 64, 32, 2)
         .Fill(470, 238, 12, 4, 150, 150, 150).Fill(488, 238, 18, 4, 150, 150, 150).Fill(390, 198 + 2 * lineRow, 80, 4, 60, 160, 60);
 
     /// <summary>The 200 note straight (88x36) with the digits' area (68x52) filled with their colour.</summary>
-    public static Drawing Normal200(int r, int g, int b) =>
-        new Drawing().Outline(56, 132, 88, 36, 6).Outline(104, 190, 68, 52, 1.8).Fill(114.8, 200.8, 100.8, 72, r, g, b);
+    public static SignCheckFrame Normal200(int r, int g, int b) =>
+        new SignCheckFrame().Outline(56, 132, 88, 36, 6).Outline(104, 190, 68, 52, 1.8).Fill(114.8, 200.8, 100.8, 72, r, g, b);
 
     /// <summary>The 200 note turned by 180° (96x36), digits' area 76x56.</summary>
-    public static Drawing Reverse200(int r, int g, int b) =>
-        new Drawing().Outline(32, 132, 96, 36, 6).Outline(380, 186, 76, 56, 1.9).Fill(391.4, 197.4, 121.6, 83.6, r, g, b);
+    public static SignCheckFrame Reverse200(int r, int g, int b) =>
+        new SignCheckFrame().Outline(32, 132, 96, 36, 6).Outline(380, 186, 76, 56, 1.9).Fill(391.4, 197.4, 121.6, 83.6, r, g, b);
 
     public Mat ToMat() => new Mat(H, W, CvType.CV_8UC3, (byte[])Rgb.Clone());
 
@@ -141,12 +141,12 @@ public class SignCheckTests
     {
         using var app = new TestApp("NotShowSignHelp\tint\t1");
         OpenCheck(app, "2000");
-        app.Run("camera " + Drawing.Front2000(8).Save(app.DataPath, "front"), "wait 2");
+        app.Run("camera " + SignCheckFrame.Front2000(8).Save(app.DataPath, "front"), "wait 2");
         Assert.Equal("Canvas/Prompt  Text \"Turn the banknote by 180°\"", Shown(app, "Prompt"));
         Assert.Equal("Canvas/Border  RawImage " + Image + "Border2000_2.png #FFFFFFFF", Shown(app, "Border"));
         Assert.Null(Shown(app, "Result"));
 
-        app.Run("camera " + Drawing.Angle2000(tiltedLineRow).Save(app.DataPath, "tilted"), "wait 2");
+        app.Run("camera " + SignCheckFrame.Angle2000(tiltedLineRow).Save(app.DataPath, "tilted"), "wait 2");
         Assert.Equal("Canvas/Result  RawImage " + Image + result + ".png #FFFFFFFF", Shown(app, "Result"));
         Assert.Null(Shown(app, "Border"));
         Assert.Null(Shown(app, "Prompt"));
@@ -159,9 +159,9 @@ public class SignCheckTests
     {
         using var app = new TestApp("NotShowSignHelp\tint\t1");
         OpenCheck(app, "200");
-        app.Run("camera " + Drawing.Normal200(80, 170, 160).Save(app.DataPath, "normal"), "wait 2");
+        app.Run("camera " + SignCheckFrame.Normal200(80, 170, 160).Save(app.DataPath, "normal"), "wait 2");
         Assert.Equal("Canvas/Border  RawImage " + Image + "Border200_2.png #FFFFFFFF", Shown(app, "Border"));
-        app.Run("camera " + Drawing.Reverse200(r, g, b).Save(app.DataPath, "turned"), "wait 2");
+        app.Run("camera " + SignCheckFrame.Reverse200(r, g, b).Save(app.DataPath, "turned"), "wait 2");
         Assert.Equal("Canvas/Result  RawImage " + Image + result + ".png #FFFFFFFF", Shown(app, "Result"));
     }
 
@@ -170,14 +170,14 @@ public class SignCheckTests
     {
         using var app = new TestApp("NotShowSignHelp\tint\t1", "IsDebug\tint\t1");
         OpenCheck(app, "2000");
-        app.Run("camera " + new Drawing().Save(app.DataPath, "empty"), "wait 4s");
+        app.Run("camera " + new SignCheckFrame().Save(app.DataPath, "empty"), "wait 4s");
         Assert.Null(Shown(app, "Result"));
         Assert.Equal("Canvas/Debug  Text \"f=-100 a=-100 eps=-100\"", Shown(app, "Debug"));
         app.Run("wait 1s");
         Assert.Equal("Canvas/Result  RawImage " + Image + "SignNotAcceptEng.png #FFFFFFFF", Shown(app, "Result"));
         Assert.Equal("Canvas/Border  RawImage " + Image + "Border2000_1.png #FFFFFFFF", Shown(app, "Border"));
 
-        app.Run("camera " + Drawing.Front2000(8).Save(app.DataPath, "front"), "wait 2");
+        app.Run("camera " + SignCheckFrame.Front2000(8).Save(app.DataPath, "front"), "wait 2");
         Assert.Null(Shown(app, "Result"));
         Assert.Matches("^Canvas/Debug  Text \"f=0[.,][0-9]+ a=-100 eps=-100\"$", Shown(app, "Debug"));
     }
@@ -194,7 +194,7 @@ public class SignCheckTests
         detector.HogRunnable.Start();
         try
         {
-            detector.HogRunnable.SetFrame(Drawing.Front2000(8).ToMat());
+            detector.HogRunnable.SetFrame(SignCheckFrame.Front2000(8).ToMat());
             Assert.True(detector.HogRunnable.WaitForPass(20000));
             AssertNear(new Rect(100, 120, 440, 240), detector.DetectorResult.FoundRect);
             AssertNear(new Rect(325, 190, 120, 80), detector.DetectorResult.InsideRects.Single());
@@ -202,7 +202,7 @@ public class SignCheckTests
             Assert.InRange(mark.ExtremumPos, 0.25, 0.4);
             Assert.Equal(1, mark.FindCount);
 
-            detector.HogRunnable.SetFrame(Drawing.Angle2000(8).ToMat());
+            detector.HogRunnable.SetFrame(SignCheckFrame.Angle2000(8).ToMat());
             Assert.True(detector.HogRunnable.WaitForPass(20000));
             Assert.Null(detector.DetectorResult);
             Assert.Equal((1, 1), (cascade.FindCount, cascade.NotFindCount));
@@ -279,7 +279,7 @@ public class SignCheckTests
     /// <summary>The mark's crop as the scanner gets it (60x44 at scale 3): the outline, the grey right line and the green moving line.</summary>
     private static double ScanFront(bool rightLine, bool movingLine)
     {
-        var crop = new Drawing(180, 132).Outline(0, 12, 60, 40, 3);
+        var crop = new SignCheckFrame(180, 132).Outline(0, 12, 60, 40, 3);
         if (rightLine)
             crop.Fill(144, 72, 18, 6, 150, 150, 150).Fill(171, 72, 9, 6, 150, 150, 150);
         if (movingLine)
@@ -303,12 +303,12 @@ public class SignCheckTests
     public void TheDigitFinderWantsTheUpperRowAlmostAsWideAsTheLower(int upperWidth, bool found)
     {
         using var app = new TestApp();
-        var digits = new Drawing(324, 252).Fill(0, 0, 324, 252, 220, 220, 220).Fill(300, 0, 6, 252, 40, 60, 200)
+        var digits = new SignCheckFrame(324, 252).Fill(0, 0, 324, 252, 220, 220, 220).Fill(300, 0, 6, 252, 40, 60, 200)
             .Fill(100, 40, upperWidth, 100, 40, 60, 200).Fill(40, 160, 110, 70, 40, 60, 200).Fill(150, 190, 20, 40, 40, 60, 200);
         var rects = Rub200NumbersFinder.GetNumbersRectsForNormalPosition(digits.ToMat());
         Assert.Equal(found, rects != null);
         Assert.Equal(found ? 3 : 0, rects?.Count(r => r.y > 40 && r.y + r.height < 230) ?? 0);
         Assert.Contains(Host.Log, l => l.StartsWith(found ? "Bnk17 numbers" : "NULL numbers"));
-        Assert.Throws<InvalidOperationException>(() => Rub200NumbersFinder.GetNumbersRectsForNormalPosition(new Drawing(324, 252).ToMat()));
+        Assert.Throws<InvalidOperationException>(() => Rub200NumbersFinder.GetNumbersRectsForNormalPosition(new SignCheckFrame(324, 252).ToMat()));
     }
 }
