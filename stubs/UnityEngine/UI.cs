@@ -92,7 +92,8 @@ namespace UnityEngine.UI
     public class RawImage : Graphic, IDumpable
     {
         public Texture texture { get; set; }
-        string IDumpable.DumpInfo() => "RawImage " + (texture == null ? "none" : texture.name) + " " + color;
+        string IDumpable.DumpInfo() => "RawImage " + (texture == null ? "none" : texture.name) + " " + color +
+            (material.color == Color.white ? "" : " material " + material.color);
     }
 
     public struct ColorBlock

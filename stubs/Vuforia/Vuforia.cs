@@ -1,7 +1,7 @@
 // Stand-in for Vuforia, whose tracker is not rebuilt: the host says what the camera sees by setting
 // a target's status, and every registered handler hears the change. Vuforia starts with the AR
 // camera of a scene (its camera opens the frame after the AR camera starts) and stops when the
-// scene goes.
+// scene goes. The camera's torch is recorded in the host log.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -49,5 +49,19 @@ namespace Vuforia
         private VuforiaARController() => Host.SceneUnloading += () => HasStarted = false;
 
         public bool HasStarted { get; internal set; }
+    }
+
+    /// <summary>The AR camera's device: its torch, recorded in the host log once Vuforia has started.</summary>
+    public class CameraDevice
+    {
+        public static CameraDevice Instance { get; } = new CameraDevice();
+
+        /// <summary>False while the camera is not open (before Vuforia has started).</summary>
+        public bool SetFlashTorchMode(bool on)
+        {
+            if (!VuforiaARController.Instance.HasStarted) return false;
+            lock (Host.Log) Host.Log.Add("FlashTorch " + (on ? "on" : "off"));
+            return true;
+        }
     }
 }
