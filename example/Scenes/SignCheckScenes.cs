@@ -1,18 +1,21 @@
 using Assets.Resources.StringResources;
 using Assets.Scenes.SignCheck.Scripts;
+using Assets.Scenes.SignCheck.Scripts.Vuforia;
 using Assets.Scenes.SignCheckHelp;
 using UnityEngine;
+using Vuforia;
 
 /// <summary>
 /// The help before the sign check (SignCheckHelp) and the check by the camera and OpenCV
-/// (SignCheckSceneOpenCv).
+/// (SignCheckSceneOpenCv), also with Vuforia's position checkers (SignCheckSceneVuforia).
 /// </summary>
 public static class SignCheckScenes
 {
     public static void Register()
     {
         Host.RegisterScene("SignCheckHelp", BuildHelp);
-        Host.RegisterScene("SignCheckSceneOpenCv", BuildCheck);
+        Host.RegisterScene("SignCheckSceneOpenCv", () => BuildCheck());
+        Host.RegisterScene("SignCheckSceneVuforia", BuildVuforiaCheck);
     }
 
     private static void BuildHelp()
@@ -30,7 +33,7 @@ public static class SignCheckScenes
     }
 
     /// <summary>The camera's picture fills the screen; the border, prompt and result lie over it.</summary>
-    private static void BuildCheck()
+    private static SignCheckSceneController BuildCheck()
     {
         var canvas = Ui.Root("Canvas");
         var check = canvas.AddComponent<SignCheckSceneController>();
@@ -42,5 +45,49 @@ public static class SignCheckScenes
         check.ResultImage = Ui.RawImage(canvas, "Result");
         check.DebugText = Ui.Label(canvas, "Debug", "");
         Ui.Button(canvas, "Back", canvas.AddComponent<GoBackScript>().GoBack);
+        return check;
+    }
+
+    /// <summary>
+    /// The check scene with the AR camera and the four image targets: the position checkers (tilt from flat, in
+    /// degrees) on the front targets, the border material they colour shown on the border image.
+    /// </summary>
+    private static void BuildVuforiaCheck()
+    {
+        var camera = new GameObject("ARCamera");
+        camera.AddComponent<Camera>();
+        camera.AddComponent<VuforiaBehaviour>();
+
+        var border = new Material();
+        var positions = new GameObject("BanknotePositionChecker").AddComponent<BanknotePositionChecker>();
+        positions.BorderMaterial = border;
+        positions.Target2000 = Target("Target2000", border, ("Front", 0, 15), ("Angle", 30, 60));
+        positions.Target2000Back = Target("Target2000Back", border);
+        positions.Target200 = Target("Target200", border, ("Normal", 0, 15), ("Reverce", 150, 180));
+        positions.Target200Back = Target("Target200Back", border);
+
+        var check = BuildCheck();
+        check.BanknotePositionChecker = positions;
+        check.BorderImage.material = border;
+        check.RotateBackImage = Ui.RawImage(check.gameObject, "RotateBack");
+    }
+
+    /// <summary>An image target: the tracker's behaviour, its found/lost informer and its (disabled) position checkers.</summary>
+    private static GameObject Target(string name, Material border, params (string Name, float Min, float Max)[] checkers)
+    {
+        var target = new GameObject(name);
+        var trackable = target.AddComponent<TrackableBehaviour>();
+        target.AddComponent<OnFindTarget>().TrackableBehaviour = trackable;
+        foreach (var (checkerName, min, max) in checkers)
+        {
+            var checker = target.AddComponent<ImageTargetPositionChecker>();
+            checker.Name = checkerName;
+            checker.TrackableBehaviour = trackable;
+            checker.MinAngle = min;
+            checker.MaxAngle = max;
+            checker.BorderMaterial = border;
+            checker.enabled = false;
+        }
+        return target;
     }
 }

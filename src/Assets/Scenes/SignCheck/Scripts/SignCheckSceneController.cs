@@ -7,6 +7,7 @@ using Assets.Scripts;
 using OpenCVForUnity;
 using UnityEngine;
 using UnityEngine.UI;
+using Vuforia;
 
 namespace Assets.Scenes.SignCheck.Scripts
 {
@@ -31,6 +32,10 @@ namespace Assets.Scenes.SignCheck.Scripts
         /// </summary>
         public BanknotePositionChecker BanknotePositionChecker;
         /// <summary>
+        /// Only in the Vuforia scene: shown while the back of the note is seen.
+        /// </summary>
+        public RawImage RotateBackImage;
+        /// <summary>
         /// Сколько секунд без найденной купюры до картинки "купюра не найдена"
         /// </summary>
         public float NotFoundSeconds = 5;
@@ -42,6 +47,13 @@ namespace Assets.Scenes.SignCheck.Scripts
         private readonly List<HogDetector> hogDetectors = new List<HogDetector>();
         private BanknoteCascades banknoteCascades;
         private WebCamTexture webCamTexture;
+        private Mat frame;
+        /// <summary>
+        /// Детекторы, которым последний кадр уже дан
+        /// </summary>
+        private readonly HashSet<HogDetector> framedDetectors = new HashSet<HogDetector>();
+        private BanknotePosition activePosition;
+        private bool isTorchSet;
         private float lastFoundTime;
         private bool isDebug;
         private bool isComplete;
@@ -50,10 +62,14 @@ namespace Assets.Scenes.SignCheck.Scripts
         {
             string nominal = DataTransferer.TransferObject.Nominal == "200" ? "200" : "2000";
             // Положения задаются до построения каскадов: каскады берут их при создании.
-            // In the Vuforia scene each position also gets its ImageTargetPositionChecker here
-            // (InitTargetEnabledState(nominal), GetPosition1Checker, GetPosition2Checker).
             BanknotePositions.FrontBanknote = new BanknotePosition { BorderImagePath = string.Format(BorderImagePathFormat, nominal, 1) };
             BanknotePositions.AngleBanknote = new BanknotePosition { BorderImagePath = string.Format(BorderImagePathFormat, nominal, 2) };
+            if (BanknotePositionChecker != null)
+            {
+                BanknotePositionChecker.InitTargetEnabledState(nominal);
+                BanknotePositions.FrontBanknote.ImageTargetPositionChecker = BanknotePositionChecker.GetPosition1Checker();
+                BanknotePositions.AngleBanknote.ImageTargetPositionChecker = BanknotePositionChecker.GetPosition2Checker();
+            }
             banknoteCascades = nominal == "200" ? Cascades200.Get200HogCascades() : Cascades2000.Get2000HogCascades();
             foreach (HogCascade cascade in banknoteCascades.HogCascades)
             {
@@ -76,6 +92,11 @@ namespace Assets.Scenes.SignCheck.Scripts
 
         private void Update()
         {
+            if (BanknotePositionChecker != null && !isTorchSet)
+            {
+                // Вспышка ставится, когда камера Vuforia открыта
+                isTorchSet = CameraDevice.Instance.SetFlashTorchMode(banknoteCascades.IsFlashLedActivate);
+            }
             if (isComplete)
             {
                 return;
@@ -84,19 +105,23 @@ namespace Assets.Scenes.SignCheck.Scripts
             {
                 Mat rgbaMat = new Mat(webCamTexture.height, webCamTexture.width, CvType.CV_8UC4);
                 Utils.webCamTextureToMat(webCamTexture, rgbaMat);
-                Mat rgbMat = new Mat();
-                Imgproc.cvtColor(rgbaMat, rgbMat, Imgproc.COLOR_RGBA2RGB);
-                foreach (var hogDetector in hogDetectors)
-                {
-                    hogDetector.HogRunnable.SetFrame(rgbMat);
-                }
-                // Показанное следует за кадром: ждём, пока детекторы пройдут новый кадр
-                foreach (var hogDetector in hogDetectors)
-                {
-                    hogDetector.HogRunnable.WaitForPass(PassTimeoutMilliseconds);
-                }
+                frame = new Mat();
+                Imgproc.cvtColor(rgbaMat, frame, Imgproc.COLOR_RGBA2RGB);
+                framedDetectors.Clear();
             }
-            if (hogDetectors.Any(IsNoteFound))
+            // Кадр идёт детектору один раз, и в сцене Vuforia - только пока его положение выставлено
+            var passing = hogDetectors.Where(hogDetector => frame != null && !framedDetectors.Contains(hogDetector) && IsInPosition(hogDetector.HogCascade)).ToList();
+            foreach (var hogDetector in passing)
+            {
+                hogDetector.HogRunnable.SetFrame(frame);
+                framedDetectors.Add(hogDetector);
+            }
+            // Показанное следует за кадром: ждём, пока детекторы пройдут новый кадр
+            foreach (var hogDetector in passing)
+            {
+                hogDetector.HogRunnable.WaitForPass(PassTimeoutMilliseconds);
+            }
+            if (hogDetectors.Any(hogDetector => IsInPosition(hogDetector.HogCascade) && IsNoteFound(hogDetector)))
             {
                 lastFoundTime = Time.time;
             }
@@ -121,9 +146,12 @@ namespace Assets.Scenes.SignCheck.Scripts
                 ? banknoteCascades.ExtremumChangesCascade.GetSignCheckResult()
                 : banknoteCascades.AveredgeColorChangesCascade.GetSignCheckResult();
             isComplete = result != SignCheckResult.NotComplete;
-            // The Vuforia scene counts a position only while its checker is in position, and calls
-            // ActivateCurrentPositionChecker for the position shown.
             HogCascade missing = isComplete ? null : banknoteCascades.HogCascades.FirstOrDefault(cascade => !IsMeasured(cascade));
+            if (BanknotePositionChecker != null && (missing == null ? null : missing.BanknotePosition) != activePosition)
+            {
+                activePosition = missing == null ? null : missing.BanknotePosition;
+                BanknotePositionChecker.ActivateCurrentPositionChecker(activePosition);
+            }
 
             BorderImage.gameObject.SetActive(missing != null);
             PromptText.gameObject.SetActive(missing != null);
@@ -144,7 +172,15 @@ namespace Assets.Scenes.SignCheck.Scripts
             {
                 ResultImage.texture = TextureManager.GetTexture(StringResourcesHelper.GetResource(resultImage));
             }
-            // The Vuforia scene shows RotateBanknoteBack while its back informer sees the back.
+            if (BanknotePositionChecker != null)
+            {
+                bool isBackFound = BanknotePositionChecker.GetOnFindBackBanknoteInformer().IsFound;
+                RotateBackImage.gameObject.SetActive(isBackFound);
+                if (isBackFound)
+                {
+                    RotateBackImage.texture = TextureManager.GetTexture(StringResourcesHelper.GetResource(StringResources.RotateBanknoteBack));
+                }
+            }
 
             if (isDebug)
             {
@@ -152,6 +188,15 @@ namespace Assets.Scenes.SignCheck.Scripts
                     ? banknoteCascades.ExtremumChangesCascade.GetTextLog()
                     : banknoteCascades.AveredgeColorChangesCascade.GetTextLog();
             }
+        }
+
+        /// <summary>
+        /// Кадры считаются для положения, только пока его проверка таргета (в сцене Vuforia) в положении
+        /// </summary>
+        private static bool IsInPosition(HogCascade cascade)
+        {
+            var checker = cascade.BanknotePosition.ImageTargetPositionChecker;
+            return checker == null || checker.IsInPosition;
         }
 
         private static bool IsNoteFound(HogDetector hogDetector)
