@@ -107,7 +107,7 @@ public class SignCheckTests
     private static string OpenCheck(TestApp app, string nominal) => app.Run("click Canvas/Continue", "click Canvas/HorisontalOrientation/Banknotes",
         "click Canvas/Banknote" + nominal, "click Canvas/SignTypesOnRight/CheckBanknoteButton");
 
-    private static string Shown(TestApp app, string path) => app.Dump().FirstOrDefault(l => l.StartsWith("Canvas/" + path + " "));
+    internal static string Shown(TestApp app, string path) => app.Dump().FirstOrDefault(l => l.StartsWith("Canvas/" + path + " "));
 
     [Fact]
     public void TheCheckButtonOpensTheHelpUntilItIsToldNotTo()
