@@ -149,6 +149,8 @@ public class SettingsTests
     [InlineData(Scenes.FirstScene, "FirstScene")]
     [InlineData(Scenes.Settings, "SettingsScene")]
     [InlineData(Scenes.SettingsLanguage, "SettingsLanguageScene")]
+    [InlineData(Scenes.SignCheckHelp, "SignCheckHelp")]
+    [InlineData(Scenes.SignCheck, "SignCheckSceneOpenCv")]
     public void SettingsBackGoesWhereBackSceneSays(Scenes? back, string expected)
     {
         using var app = new TestApp();
