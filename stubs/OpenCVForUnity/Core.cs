@@ -1,7 +1,6 @@
 // Stand-in for OpenCV for Unity's core types (Mat, CvType, Scalar, Size, Point, Rect and the
 // MatOfFloat/MatOfRect/MatOfDouble lists): plain C#, no native library, 8-bit images only.
 using System;
-using System.Collections.Generic;
 
 namespace OpenCVForUnity
 {
@@ -36,9 +35,6 @@ namespace OpenCVForUnity
         public Rect() { }
         public Rect(int x, int y, int width, int height) { this.x = x; this.y = y; this.width = width; this.height = height; }
         public Rect(Point p, Size s) : this((int)p.x, (int)p.y, (int)s.width, (int)s.height) { }
-        public Point tl() => new Point(x, y);
-        public Point br() => new Point(x + width, y + height);
-        public double area() => (double)width * height;
         public override string ToString() => "{" + x + ", " + y + ", " + width + "x" + height + "}";
     }
 
@@ -86,21 +82,10 @@ namespace OpenCVForUnity
             for (int c = 0; c < ch; c++) v[c] = data[p + c];
             return v;
         }
-        /// <summary>Copies bytes out from (row, col) on, in row-major order; returns the count.</summary>
-        public int get(int row, int col, byte[] dst)
-        {
-            for (int i = 0; i < dst.Length; i++) dst[i] = data[Index(row, col, i)];
-            return dst.Length;
-        }
         /// <summary>Writes values from (row, col) on, channel by channel, in row-major order.</summary>
         public int put(int row, int col, params double[] v)
         {
             for (int i = 0; i < v.Length; i++) data[Index(row, col, i)] = Sat(v[i]);
-            return v.Length;
-        }
-        public int put(int row, int col, byte[] v)
-        {
-            for (int i = 0; i < v.Length; i++) data[Index(row, col, i)] = v[i];
             return v.Length;
         }
 
@@ -136,7 +121,6 @@ namespace OpenCVForUnity
     {
         float[] a;
         public MatOfFloat(params float[] a) { this.a = a; }
-        public void fromArray(params float[] a) { this.a = a; }
         public float[] toArray() => a;
         public void Dispose() { }
     }
@@ -145,7 +129,6 @@ namespace OpenCVForUnity
     {
         internal Rect[] a = new Rect[0];
         public Rect[] toArray() => a;
-        public List<Rect> toList() => new List<Rect>(a);
         public void Dispose() { }
     }
 

@@ -7,9 +7,8 @@ namespace OpenCVForUnity
     public static class Imgproc
     {
         // OpenCV's codes. As in OpenCV, the RGB2* codes also take a 4-channel (RGBA) source and
-        // ignore alpha; the results have 3 channels (1 for GRAY).
-        public const int COLOR_RGBA2RGB = 1, COLOR_RGB2GRAY = 7, COLOR_RGBA2GRAY = 11, COLOR_RGB2YCrCb = 37,
-            COLOR_RGB2HSV = 41, COLOR_RGB2Lab = 45, COLOR_RGB2YUV = 83;
+        // ignore alpha; the results have 3 channels.
+        public const int COLOR_RGBA2RGB = 1, COLOR_RGB2YCrCb = 37, COLOR_RGB2HSV = 41, COLOR_RGB2Lab = 45, COLOR_RGB2YUV = 83;
 
         static readonly double[] linear = new double[256]; // sRGB byte -> linear 0..1
         static Imgproc()
@@ -23,17 +22,15 @@ namespace OpenCVForUnity
 
         public static void cvtColor(Mat src, Mat dst, int code)
         {
-            bool gray = code == COLOR_RGB2GRAY || code == COLOR_RGBA2GRAY;
-            int sc = src.channels(), dc = gray ? 1 : 3;
-            if (sc < 3) throw new ArgumentException("cvtColor: an RGB or RGBA source is needed");
-            var r = new Mat(src.rows(), src.cols(), gray ? CvType.CV_8UC1 : CvType.CV_8UC3);
+            if (src.channels() < 3) throw new ArgumentException("cvtColor: an RGB or RGBA source is needed");
+            var r = new Mat(src.rows(), src.cols(), CvType.CV_8UC3);
             var o = new double[3];
             for (int y = 0; y < src.rows(); y++)
                 for (int x = 0; x < src.cols(); x++)
                 {
                     int p = src.At(y, x), q = r.At(y, x);
                     Convert(code, src.data[p], src.data[p + 1], src.data[p + 2], o);
-                    for (int c = 0; c < dc; c++) r.data[q + c] = Mat.Sat(o[c]);
+                    for (int c = 0; c < 3; c++) r.data[q + c] = Mat.Sat(o[c]);
                 }
             dst.Assign(r);
         }
@@ -44,7 +41,6 @@ namespace OpenCVForUnity
             switch (code)
             {
                 case COLOR_RGBA2RGB: o[0] = R; o[1] = G; o[2] = B; break;
-                case COLOR_RGB2GRAY: case COLOR_RGBA2GRAY: o[0] = Y; break;
                 case COLOR_RGB2YCrCb: o[0] = Y; o[1] = (R - Y) * 0.713 + 128; o[2] = (B - Y) * 0.564 + 128; break;
                 case COLOR_RGB2YUV: o[0] = Y; o[1] = (B - Y) * 0.492 + 128; o[2] = (R - Y) * 0.877 + 128; break;
                 case COLOR_RGB2HSV:

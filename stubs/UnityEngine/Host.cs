@@ -103,13 +103,6 @@ namespace UnityEngine
             scenes[name]();
         }
 
-        public static void RunFrames(int count)
-        {
-            for (int i = 0; i < count && !QuitRequested; i++) Frame();
-        }
-
-        public static void RunSeconds(float seconds) => RunFrames((int)Math.Ceiling(seconds / FrameTime - 1e-4));
-
         public static void Frame()
         {
             Time.time += FrameTime;

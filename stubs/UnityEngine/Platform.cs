@@ -190,8 +190,7 @@ namespace UnityEngine
             foreach (var line in File.ReadAllLines(FilePath))
             {
                 var p = line.Split('\t');
-                if (p.Length == 3)
-                    values[p[0]] = p[1] == "int" ? int.Parse(p[2], CultureInfo.InvariantCulture) : p[1] == "float" ? float.Parse(p[2], CultureInfo.InvariantCulture) : (object)p[2];
+                values[p[0]] = p[1] == "int" ? int.Parse(p[2], CultureInfo.InvariantCulture) : (object)float.Parse(p[2], CultureInfo.InvariantCulture);
             }
         }
 
@@ -204,16 +203,14 @@ namespace UnityEngine
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllLines(FilePath, values.Select(kv => kv.Key + "\t" + (kv.Value is int ? "int" : kv.Value is float ? "float" : "string") + "\t"
+            File.WriteAllLines(FilePath, values.Select(kv => kv.Key + "\t" + (kv.Value is int ? "int" : "float") + "\t"
                 + Convert.ToString(kv.Value, CultureInfo.InvariantCulture)));
         }
 
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value);
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => values.ContainsKey(key);
 
         public static void DeleteKey(string key)
@@ -282,24 +279,17 @@ namespace UnityEngine
     }
 
     /// <summary>A request for a local file (a path or file:// address), done at once.</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
         public WWW(string url)
         {
             string path = url.StartsWith("file://") ? url.Substring(7) : url;
-            if (File.Exists(path)) bytes = File.ReadAllBytes(path);
-            else
-            {
-                bytes = new byte[0];
-                error = "File not found: " + path;
-            }
+            bytes = File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
         }
 
         public bool isDone => true;
         public byte[] bytes { get; }
         public string text => System.Text.Encoding.UTF8.GetString(bytes);
-        public string error { get; }
-        public void Dispose() { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

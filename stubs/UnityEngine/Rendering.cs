@@ -66,9 +66,6 @@ namespace UnityEngine
         private int seenVersion, checkedFrame = -1;
         private bool updated;
 
-        public WebCamTexture() { }
-        public WebCamTexture(int requestedWidth, int requestedHeight) { }
-        public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight) { }
 
         /// <summary>The host: the camera shows this image from now on.</summary>
         public static void SetImage(string path)
