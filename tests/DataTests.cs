@@ -1,7 +1,5 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Assets.Scripts;
 using Assets.Scripts.Db;
 using UnityEngine;
@@ -103,7 +101,6 @@ public class DataTests
     public void NoStringIdsGiveNoStrings()
     {
         using var app = new TestApp();
-        var method = typeof(StringDbHelper).GetMethod("GetStringResourcesByIds", BindingFlags.NonPublic | BindingFlags.Static);
-        Assert.Empty((IList)method.Invoke(null, new object[] { new List<long>() }));
+        Assert.Empty(StringDbHelper.GetStringResourcesByIds(new List<long>()));
     }
 }

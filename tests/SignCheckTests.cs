@@ -284,8 +284,7 @@ public class SignCheckTests
             crop.Fill(144, 72, 18, 6, 150, 150, 150).Fill(171, 72, 9, 6, 150, 150, 150);
         if (movingLine)
             crop.Fill(36, 36, 108, 6, 60, 160, 60);
-        var scanner = typeof(PositionsFinder).Assembly.GetType("Assets.Scenes.SignCheck.Scripts.BanknotesCascades.Rub2000Scanner");
-        return (double)scanner.GetMethod("GetLineInNormalPosition").Invoke(null, new object[] { crop.ToMat() });
+        return Rub2000Scanner.GetLineInNormalPosition(crop.ToMat());
     }
 
     [Fact]
