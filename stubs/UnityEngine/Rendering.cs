@@ -66,7 +66,6 @@ namespace UnityEngine
         private int seenVersion, checkedFrame = -1;
         private bool updated;
 
-
         /// <summary>The host: the camera shows this image from now on.</summary>
         public static void SetImage(string path)
         {
