@@ -49,9 +49,15 @@ public static class Ui
         return label;
     }
 
-    /// <summary>A text from the string tables, in the language current when the scene is built.</summary>
-    public static Text Label(GameObject parent, string name, StringResources resource) =>
-        Label(parent, name, StringResourcesHelper.GetResource(resource));
+    /// <summary>A text from the string tables: InitLocalizateText sets it at Start, in the language then current.</summary>
+    public static Text Label(GameObject parent, string name, StringResources resource)
+    {
+        var label = Label(parent, name, "");
+        var localizate = label.gameObject.AddComponent<InitLocalizateText>();
+        localizate.Text = label;
+        localizate.StringResource = resource;
+        return label;
+    }
 
     public static Button Button(GameObject parent, string name, UnityAction onClick, string label = null)
     {
@@ -63,8 +69,12 @@ public static class Ui
         return button;
     }
 
-    public static Button Button(GameObject parent, string name, UnityAction onClick, StringResources label) =>
-        Button(parent, name, onClick, StringResourcesHelper.GetResource(label));
+    public static Button Button(GameObject parent, string name, UnityAction onClick, StringResources label)
+    {
+        var button = Button(parent, name, onClick);
+        Label(button.gameObject, "Text", label);
+        return button;
+    }
 
     public static RawImage RawImage(GameObject parent, string name, string texturePath = null)
     {
@@ -83,11 +93,12 @@ public static class Ui
     }
 
     /// <summary>An input field with its children as Unity makes them: 0 Placeholder, 1 Text.</summary>
-    public static InputField InputField(GameObject parent, string name, string placeholder = "")
+    public static InputField InputField(GameObject parent, string name, StringResources? placeholder = null)
     {
         var go = Child(parent, name);
         go.AddComponent<Image>();
-        Label(go, "Placeholder", placeholder);
+        if (placeholder != null) Label(go, "Placeholder", placeholder.Value);
+        else Label(go, "Placeholder", "");
         var field = go.AddComponent<InputField>();
         field.textComponent = Label(go, "Text", "");
         return field;

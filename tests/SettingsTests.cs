@@ -67,6 +67,7 @@ public class SettingsTests
         app.Run("click Canvas/EngLang");
         Assert.Equal(1, PlayerPrefs.GetInt("Language", -1));
         Assert.Contains("Canvas/Language/CurrentLang  Text \"English\"", app.Dump());
+        Assert.Contains("Canvas/Title  Text \"Settings\"", app.Dump());
         Assert.Equal("Feature seen against the light", StringDbHelper.GetString(1L));
 
         app.Run("language Russian", "click Canvas/Language", "click Canvas/AutoLang");
@@ -75,6 +76,11 @@ public class SettingsTests
         Assert.Equal("Признак, видимый на просвет", StringDbHelper.GetString(1L));
         app.Run("click Canvas/Language");
         Assert.Contains("Canvas/AutoLang/Icon  RawImage Image/UI/Settings/check.png #FFFFFFFF", app.Dump());
+
+        app.Run("click Canvas/Back", "click Canvas/Back");
+        Assert.Contains("Canvas/HorisontalOrientation/Banknotes/Text  Text \"Исследуйте банкноту\"", app.Dump());
+        app.Run("click Canvas/HorisontalOrientation/Banknotes", "click Canvas/Banknote2000", "click Canvas/SignTypesOnRight/CheckBanknoteButton");
+        Assert.Contains("Canvas/Continue/Text  Text \"Продолжить\"", app.Dump());
     }
 
     [Fact]

@@ -1,6 +1,5 @@
 using Assets.Resources.StringResources;
 using Assets.Scenes.SettingsScene;
-using Assets.Scripts;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -45,7 +44,8 @@ public static class SettingsScenes
         var canvas = Ui.Root("Canvas");
         var setting = canvas.AddComponent<LanguageSetting>();
         Ui.Label(canvas, "Title", StringResources.Language);
-        setting.AutoLang = Choice(canvas, "AutoLang", setting.OnAutoLangPressed, StringResourcesHelper.GetResource(StringResources.Auto));
+        setting.AutoLang = Ui.Button(canvas, "AutoLang", setting.OnAutoLangPressed, StringResources.Auto).gameObject;
+        Ui.RawImage(setting.AutoLang, "Icon");
         setting.RusLang = Choice(canvas, "RusLang", setting.OnRusLangPressed, "Русский");
         setting.EngLang = Choice(canvas, "EngLang", setting.OnEngLangPressed, "English");
         Ui.Button(canvas, "Back", setting.OnBackClick);
@@ -96,7 +96,7 @@ public static class SettingsScenes
         var canvas = Ui.Root("Canvas");
         var send = canvas.AddComponent<SendQuestion>();
         Ui.Label(canvas, "Title", StringResources.SendQuestion);
-        send.TextInputField = Ui.InputField(canvas, "Question", StringResourcesHelper.GetResource(StringResources.EnterTextHere));
+        send.TextInputField = Ui.InputField(canvas, "Question", StringResources.EnterTextHere);
         send.TextInputField.onValueChanged.AddListener(_ => send.OnTextChanged());
         send.SendButton = Ui.Button(canvas, "Send", send.SendQuestionOnClick, StringResources.Send);
         Ui.Button(canvas, "Back", send.OnBackClick);
