@@ -37,9 +37,9 @@ public class HelpsController : MonoBehaviour
 
         InfoText.text = StringResourcesHelper.GetResource(GetActionHelp(Sign.SignType));
 
-        foreach (Transform child in HelpImages.transform)
+        for (int i = HelpImages.transform.childCount - 1; i >= 0; i--)
         {
-            DestroyImmediate(child.gameObject);
+            DestroyImmediate(HelpImages.transform.GetChild(i).gameObject);
         }
 
         // The AspectRatioFitter sizes HelpImages from its height, so the images share a box of

@@ -4,6 +4,7 @@ using Assets.Resources;
 using Assets.Scripts;
 using Assets.Scripts.Db;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -65,6 +66,18 @@ public class SignInfoScreen : MonoBehaviour
         }
 
         ShowSign(signs.First(o => o.sign_id == signId));
+    }
+
+    /// <summary>
+    /// Escape, like the Back button, returns to AllSignsScreen.
+    /// </summary>
+    void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            DataTransferer.TransferObject.Types = null;
+            SceneManager.LoadScene("AllSignsScreen");
+        }
     }
 
     /// <summary>

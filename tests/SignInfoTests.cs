@@ -52,6 +52,8 @@ public class SignInfoTests
         app.Run("click Canvas/SignTypesOnRight/LoupeSign", Marker);
         Assert.Contains(Texts + "Type  Text \"Feature seen under a magnifier\"", app.Dump());
         Assert.Contains(Panel + "Sign/Res2  RawImage Image/Signs/2000/2017/microtext_loupe.png #FFFFFFFF", app.Dump());
+        app.Run("key Escape");
+        Assert.Equal("AllSignsScreen", Host.CurrentScene);
     }
 
     /// <summary>In action the tilt from the pose at the click, over sign_view_rotate_angle, shows res2 over res1.</summary>
@@ -164,6 +166,7 @@ public class SignInfoTests
         Assert.Null(content.GetComponent<HorizontalLayoutGroup>());
         Assert.Equal(200, Rect("Canvas/MenuPanel").sizeDelta.y);
         Assert.Equal(new Vector2(460, 294), Rect("Canvas/Helps/HelpImages/Image1").sizeDelta, new Vector2Comparer());
+        Assert.Equal(2, Host.Find("Canvas/Helps/HelpImages").transform.childCount);
     }
 
     private class Vector2Comparer : System.Collections.Generic.IEqualityComparer<Vector2>

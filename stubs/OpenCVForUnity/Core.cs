@@ -18,14 +18,12 @@ namespace OpenCVForUnity
     public class Size
     {
         public double width, height;
-        public Size() { }
         public Size(double width, double height) { this.width = width; this.height = height; }
     }
 
     public class Point
     {
         public double x, y;
-        public Point() { }
         public Point(double x, double y) { this.x = x; this.y = y; }
     }
 
@@ -117,25 +115,22 @@ namespace OpenCVForUnity
     }
 
     /// <summary>A list of floats (OpenCV's CV_32FC1 column), as setSVMDetector takes it.</summary>
-    public class MatOfFloat : IDisposable
+    public class MatOfFloat
     {
         float[] a;
         public MatOfFloat(params float[] a) { this.a = a; }
         public float[] toArray() => a;
-        public void Dispose() { }
     }
 
-    public class MatOfRect : IDisposable
+    public class MatOfRect
     {
         internal Rect[] a = new Rect[0];
         public Rect[] toArray() => a;
-        public void Dispose() { }
     }
 
-    public class MatOfDouble : IDisposable
+    public class MatOfDouble
     {
         internal double[] a = new double[0];
         public double[] toArray() => a;
-        public void Dispose() { }
     }
 }

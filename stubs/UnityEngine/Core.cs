@@ -136,7 +136,7 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
         private Vector3 _localPosition;
 
-        public Transform parent { get => parentT; set => SetParent(value, true); }
+        public Transform parent => parentT;
         public int childCount => children.Count;
         public virtual Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
         public Vector3 localScale { get; set; } = Vector3.one;
@@ -165,7 +165,11 @@ namespace UnityEngine
             return t;
         }
 
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
+        /// <summary>Walks the live child list by index, as Unity does.</summary>
+        public IEnumerator GetEnumerator()
+        {
+            for (int i = 0; i < children.Count; i++) yield return children[i];
+        }
     }
 
     /// <summary>

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's rendering side, which is not rebuilt: Texture/Texture2D (LoadImage
-// decodes PNG/JPEG with StbImageSharp and keeps the pixels), Material, Camera, Canvas, Animator
+// decodes PNG/JPEG with StbImageSharp for its size), Material, Camera, Canvas, Animator
 // (Play records the state) and WebCamTexture (the camera shows the image file the host hands it).
 using System.IO;
 using System.Linq;
@@ -13,16 +13,12 @@ namespace UnityEngine
         public virtual int height { get; protected set; }
     }
 
-    /// <summary>Pixels are kept as Unity does: rows from the bottom up.</summary>
     public class Texture2D : Texture
     {
-        private Color32[] pixels;
-
         public Texture2D(int width, int height)
         {
             this.width = width;
             this.height = height;
-            pixels = new Color32[width * height];
         }
 
         public bool LoadImage(byte[] data)
@@ -30,7 +26,7 @@ namespace UnityEngine
             if (data == null || data.Length == 0) return false;
             try
             {
-                Decode(data, out int w, out int h, out pixels);
+                Decode(data, out int w, out int h, out _);
                 width = w;
                 height = h;
                 return true;
@@ -38,6 +34,7 @@ namespace UnityEngine
             catch (System.Exception) { return false; }
         }
 
+        /// <summary>Pixels as Unity keeps them: rows from the bottom up.</summary>
         internal static void Decode(byte[] data, out int width, out int height, out Color32[] pixels)
         {
             ImageResult image = ImageResult.FromMemory(data, ColorComponents.RedGreenBlueAlpha);
@@ -51,8 +48,6 @@ namespace UnityEngine
                     pixels[y * width + x] = new Color32(image.Data[i], image.Data[i + 1], image.Data[i + 2], image.Data[i + 3]);
                 }
         }
-
-        public Color32[] GetPixels32() => pixels;
     }
 
     /// <summary>The phone's camera: each frame shows the image file the host last handed it. A still
@@ -64,7 +59,7 @@ namespace UnityEngine
         private static int w, h, version;
         private static Color32[] frame;
         private int seenVersion, checkedFrame = -1;
-        private bool updated;
+        private bool updated, isPlaying;
 
         /// <summary>The host: the camera shows this image from now on.</summary>
         public static void SetImage(string path)
@@ -82,7 +77,6 @@ namespace UnityEngine
             w = h = 0;
         }
 
-        public bool isPlaying { get; private set; }
         public override int width => w;
         public override int height => h;
         public bool didUpdateThisFrame
