@@ -153,6 +153,7 @@ public class ScriptRunner
         {
             string scene = Host.CurrentScene;
             Host.Frame();
+            SignCheckScenes.WaitForDetectors();
             if (Host.CurrentScene != scene) count++;
         }
     }

@@ -129,8 +129,10 @@ public class SignCheckTests
         Assert.Equal("Canvas/Prompt  Text \"Align the frame with the banknote\"", Shown(app, "Prompt"));
         Assert.Equal("Canvas/Border  RawImage " + Image + "Border2000_1.png #FFFFFFFF", Shown(app, "Border"));
 
-        app.Run("orientation LandscapeLeft", "key Escape", "click Canvas/HorisontalOrientation/Banknotes", "click Canvas/Banknote200", "click Canvas/SignTypesOnRight/CheckBanknoteButton");
+        app.Run("orientation LandscapeLeft", "key Escape", "click Canvas/HorisontalOrientation/Banknotes", "click Canvas/Banknote200", "orientation Portrait",
+            "click Canvas/SignTypesOnRight/CheckBanknoteButton");
         Assert.Equal("SignCheckSceneOpenCv", Host.CurrentScene);
+        Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
         Assert.Equal("Canvas/Border  RawImage " + Image + "Border200_1.png #FFFFFFFF", Shown(app, "Border"));
     }
 
@@ -141,7 +143,10 @@ public class SignCheckTests
     {
         using var app = new TestApp("NotShowSignHelp\tint\t1");
         OpenCheck(app, "2000");
-        app.Run("camera " + SignCheckFrame.Front2000(8).Save(app.DataPath, "front"), "wait 2");
+        // The frame that brings the image hands it to the detectors' threads and does not wait for them.
+        app.Run("camera " + SignCheckFrame.Front2000(8).Save(app.DataPath, "front"));
+        Assert.Equal("Canvas/Prompt  Text \"Align the frame with the banknote\"", Shown(app, "Prompt"));
+        app.Run("wait 1");
         Assert.Equal("Canvas/Prompt  Text \"Turn the banknote by 180°\"", Shown(app, "Prompt"));
         Assert.Equal("Canvas/Border  RawImage " + Image + "Border2000_2.png #FFFFFFFF", Shown(app, "Border"));
         Assert.Null(Shown(app, "Result"));

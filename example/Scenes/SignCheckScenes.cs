@@ -11,6 +11,9 @@ using Vuforia;
 /// </summary>
 public static class SignCheckScenes
 {
+    /// <summary>The check scene's controller, while its scene is loaded.</summary>
+    private static SignCheckSceneController check;
+
     public static void Register()
     {
         Host.RegisterScene("SignCheckHelp", BuildHelp);
@@ -36,7 +39,8 @@ public static class SignCheckScenes
     private static SignCheckSceneController BuildCheck()
     {
         var canvas = Ui.Root("Canvas");
-        var check = canvas.AddComponent<SignCheckSceneController>();
+        check = canvas.AddComponent<SignCheckSceneController>();
+        canvas.AddComponent<ChangeOrientation>().ScreenOrientation = ScreenOrientation.Landscape;
         check.CameraImage = Ui.RawImage(canvas, "Camera");
         Ui.Stretch(check.CameraImage.gameObject);
         check.BorderImage = Ui.RawImage(canvas, "Border");
@@ -46,6 +50,15 @@ public static class SignCheckScenes
         check.DebugText = Ui.Label(canvas, "Debug", "");
         Ui.Button(canvas, "Back", canvas.AddComponent<GoBackScript>().GoBack);
         return check;
+    }
+
+    /// <summary>
+    /// The host's wait for repeatable runs: until each detector thread has searched the frame it was given last.
+    /// </summary>
+    public static void WaitForDetectors()
+    {
+        if (check == null || !Host.CurrentScene.StartsWith("SignCheckScene")) return;
+        foreach (var hogDetector in check.hogDetectors) hogDetector.HogRunnable.WaitForPass(20000);
     }
 
     /// <summary>

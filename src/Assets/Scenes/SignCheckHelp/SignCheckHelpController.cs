@@ -22,12 +22,8 @@ namespace Assets.Scenes.SignCheckHelp
             PlayerPrefs.SetInt("NotShowSignHelp", isOn ? 1 : 0);
         }
 
-        /// <summary>
-        /// Проверка идёт в альбомной ориентации
-        /// </summary>
         public void OnContinueClick()
         {
-            Screen.orientation = ScreenOrientation.Landscape;
             SceneManager.LoadScene(SignCheckHelper.GetSignCheckSceneName());
         }
     }

@@ -39,12 +39,7 @@ namespace Assets.Scenes.SignCheck.Scripts
         /// Сколько секунд без найденной купюры до картинки "купюра не найдена"
         /// </summary>
         public float NotFoundSeconds = 5;
-        /// <summary>
-        /// Сколько ждать прохода детекторов по новому кадру
-        /// </summary>
-        public int PassTimeoutMilliseconds = 20000;
-
-        private readonly List<HogDetector> hogDetectors = new List<HogDetector>();
+        internal readonly List<HogDetector> hogDetectors = new List<HogDetector>();
         private BanknoteCascades banknoteCascades;
         private WebCamTexture webCamTexture;
         private Mat frame;
@@ -101,6 +96,12 @@ namespace Assets.Scenes.SignCheck.Scripts
             {
                 return;
             }
+            // Показывается то, что детекторы нашли до этого кадра: их потоки не ждут
+            if (hogDetectors.Any(hogDetector => IsInPosition(hogDetector.HogCascade) && IsNoteFound(hogDetector)))
+            {
+                lastFoundTime = Time.time;
+            }
+            ShowState();
             if (webCamTexture.didUpdateThisFrame)
             {
                 Mat rgbaMat = new Mat(webCamTexture.height, webCamTexture.width, CvType.CV_8UC4);
@@ -110,22 +111,11 @@ namespace Assets.Scenes.SignCheck.Scripts
                 framedDetectors.Clear();
             }
             // Кадр идёт детектору один раз, и в сцене Vuforia - только пока его положение выставлено
-            var passing = hogDetectors.Where(hogDetector => frame != null && !framedDetectors.Contains(hogDetector) && IsInPosition(hogDetector.HogCascade)).ToList();
-            foreach (var hogDetector in passing)
+            foreach (var hogDetector in hogDetectors.Where(hogDetector => frame != null && !framedDetectors.Contains(hogDetector) && IsInPosition(hogDetector.HogCascade)))
             {
                 hogDetector.HogRunnable.SetFrame(frame);
                 framedDetectors.Add(hogDetector);
             }
-            // Показанное следует за кадром: ждём, пока детекторы пройдут новый кадр
-            foreach (var hogDetector in passing)
-            {
-                hogDetector.HogRunnable.WaitForPass(PassTimeoutMilliseconds);
-            }
-            if (hogDetectors.Any(hogDetector => IsInPosition(hogDetector.HogCascade) && IsNoteFound(hogDetector)))
-            {
-                lastFoundTime = Time.time;
-            }
-            ShowState();
         }
 
         private void OnDestroy()

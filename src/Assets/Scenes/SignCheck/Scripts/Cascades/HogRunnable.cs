@@ -245,9 +245,10 @@ namespace Assets.Scenes.SignCheck.Scripts.Cascades
                     ? Rub200NumbersFinder.GetNumbersRectsForRevercePosition(foundMat)
                     : Rub200NumbersFinder.GetNumbersRectsForNormalPosition(foundMat);
             }
-            catch (Exception)
+            catch (Exception e)
             {
                 // Поиск цифр падает, когда в строке его области нет тёмных столбцов; тогда как при null
+                Debug.Log("HogRunnable " + cascade.Name + ": " + e.Message);
             }
             for (int i = 0; i < cascade.AveredgeColors.Count; i++)
             {
