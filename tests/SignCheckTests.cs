@@ -51,16 +51,34 @@ public class SignCheckFrame
         .Fill(421, 230, 12, 4, 150, 150, 150).Fill(439, 230, 12, 4, 150, 150, 150).Fill(349, 190 + 2 * lineRow, 72, 4, 60, 160, 60);
 
     /// <summary>Tilted: the note (96x36) and the mark (64x32).</summary>
-    public static SignCheckFrame Angle2000(int lineRow) => new SignCheckFrame().Outline(80, 150, 96, 36, 5).Outline(366, 198, 64, 32, 2)
-        .Fill(470, 238, 12, 4, 150, 150, 150).Fill(488, 238, 18, 4, 150, 150, 150).Fill(390, 198 + 2 * lineRow, 80, 4, 60, 160, 60);
+    public static SignCheckFrame Angle2000(int lineRow) => new SignCheckFrame().Outline(80, 150, 96, 36, 5).Outline(352, 204, 64, 32, 2)
+        .Fill(456, 244, 12, 4, 150, 150, 150).Fill(474, 244, 18, 4, 150, 150, 150).Fill(376, 204 + 2 * lineRow, 80, 4, 60, 160, 60);
 
-    /// <summary>The 200 note straight (88x36) with the digits' area (68x52) filled with their colour.</summary>
+    /// <summary>The 200 note straight (88x36) and its digits' area (68x52, scale 1.8) with the digits drawn in their colour.</summary>
     public static SignCheckFrame Normal200(int r, int g, int b) =>
-        new SignCheckFrame().Outline(56, 132, 88, 36, 6).Outline(104, 190, 68, 52, 1.8).Fill(114.8, 200.8, 100.8, 72, r, g, b);
+        new SignCheckFrame().Outline(56, 132, 88, 36, 6).Outline(104, 190, 68, 52, 1.8).Digits(104, 190, 1.8, r, g, b, 22, 7, 19, 20, 9, 29, 21, 16, 31, 40, 9, 5, 58);
 
     /// <summary>The 200 note turned by 180° (96x36), digits' area 76x56.</summary>
     public static SignCheckFrame Reverse200(int r, int g, int b) =>
-        new SignCheckFrame().Outline(32, 132, 96, 36, 6).Outline(380, 186, 76, 56, 1.9).Fill(391.4, 197.4, 121.6, 83.6, r, g, b);
+        new SignCheckFrame().Outline(32, 132, 96, 36, 6).Outline(380, 186, 76, 56, 1.9).Digits(380, 186, 1.9, r, g, b, 29, 7, 25, 21, 24, 34, 28, 12, 66);
+
+    /// <summary>Blocks (x, y, width, height in the pixels of the window at (x, y) scaled by s) and a line 2 px wide
+    /// at the last value's column over the window's height and past it, all in one colour.</summary>
+    private SignCheckFrame Digits(double x, double y, double s, int r, int g, int b, params int[] shapes)
+    {
+        for (int i = 0; i + 3 < shapes.Length; i += 4)
+            Fill(x + shapes[i] * s, y + shapes[i + 1] * s, shapes[i + 2] * s, shapes[i + 3] * s, r, g, b);
+        return Fill(x + shapes[^1] * s, y - 10 * s, 2 * s, 80 * s, r, g, b);
+    }
+
+    /// <summary>Camera noise: each channel of each pixel moved by up to amplitude either way, the same for the same seed.</summary>
+    public SignCheckFrame Noise(int amplitude, int seed)
+    {
+        var random = new Random(seed);
+        for (int i = 0; i < Rgb.Length; i++)
+            Rgb[i] = (byte)Math.Clamp(Rgb[i] + random.Next(-amplitude, amplitude + 1), 0, 255);
+        return this;
+    }
 
     public Mat ToMat() => new Mat(H, W, CvType.CV_8UC3, (byte[])Rgb.Clone());
 
@@ -168,6 +186,9 @@ public class SignCheckTests
         Assert.Equal("Canvas/Border  RawImage " + Image + "Border200_2.png #FFFFFFFF", Shown(app, "Border"));
         app.Run("camera " + SignCheckFrame.Reverse200(r, g, b).Save(app.DataPath, "turned"), "wait 2");
         Assert.Equal("Canvas/Result  RawImage " + Image + result + ".png #FFFFFFFF", Shown(app, "Result"));
+        // The colours come from the rects of the digits that the digit finder found in both views.
+        Assert.Equal(2, Host.Log.Count(l => l.StartsWith("Bnk17 numbers")));
+        Assert.DoesNotContain(Host.Log, l => l.StartsWith("NULL numbers") || l.StartsWith("HogRunnable"));
     }
 
     [Fact]
@@ -215,6 +236,34 @@ public class SignCheckTests
         finally
         {
             detector.HogRunnable.Stop();
+        }
+    }
+
+    [Fact]
+    public void BothViewsOfThe2000AndTheirMarksAreFoundUnderMildCameraNoise()
+    {
+        using var app = new TestApp();
+        BanknotePositions.FrontBanknote = new BanknotePosition();
+        BanknotePositions.AngleBanknote = new BanknotePosition();
+        foreach (var cascade in Cascades2000.Get2000HogCascades().HogCascades)
+        {
+            var detector = new HogDetector { HogCascade = cascade };
+            detector.HogRunnable = new HogRunnable(detector);
+            detector.HogRunnable.Start();
+            try
+            {
+                for (int lineRow = 4; lineRow < 18; lineRow++)
+                {
+                    var frame = cascade.BanknotePosition == BanknotePositions.FrontBanknote ? SignCheckFrame.Front2000(lineRow) : SignCheckFrame.Angle2000(lineRow);
+                    detector.HogRunnable.SetFrame(frame.Noise(3, lineRow).ToMat());
+                    Assert.True(detector.HogRunnable.WaitForPass(20000));
+                    Assert.True(detector.DetectorResult?.InsideRects.Count == 1, cascade.Name + " lost at line row " + lineRow);
+                }
+            }
+            finally
+            {
+                detector.HogRunnable.Stop();
+            }
         }
     }
 

@@ -17,11 +17,14 @@
 // - left/right ring blocks, by in 2..nby-3: +aV on bins 0 and 8, -2aV on bin 4;
 // - top/bottom ring blocks, bx in 2..nbx-3: +aH on bin 4, -aH/2 on bins 0 and 8;
 //   aV and aH are set so that each of the four sides, matched, adds S = 4; each block's weights
-//   sum to 0, so noise or texture without a direction adds about nothing;
+//   sum to 0, so a uniform area, noisy or not, adds about nothing;
 // - all other blocks (corners, the blocks next to them, the inside): 0, which leaves a few px of
 //   slack for the pyramid's scale steps and the window stride.
-// The bias is -3.4 S: the full outline scores about +0.6 S; with a side missing (another aspect
-// ratio, a shift of a cell) or a uniform area the score is negative.
+// The bias is -3.2 S: the full outline scores up to +0.8 S; with a side missing (another aspect
+// ratio, a shift of a cell) or a uniform area the score is negative. Camera noise does lower a
+// matched window: in a block that holds a side it shares the block's L2-Hys norm and falls partly
+// on the negative bins, and +-3 per channel takes about 0.1 S off. The margin keeps enough of the
+// windows around the outline over the callers' hit thresholds (0.4 to 0.6) for the grouping.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -53,7 +56,7 @@ foreach (var (path, W, H) in detectors)
                 else if (ringY && midX) v = k == 4 ? aH : k == 0 || k == 8 ? -aH / 2 : 0;
                 values.Add(v);
             }
-    values.Add(-3.4 * S);
+    values.Add(-3.2 * S);
     var text = new StringBuilder();
     text.Append($"# Stand-in HOG detector, not trained ({W}x{H} window, block 8x8, stride 4x4, cell 8x8, 9 bins; " +
         $"{values.Count - 1} weights then the bias): answers to a dark frame 3 px thick whose outer edge is 3 px inside " +
