@@ -54,21 +54,30 @@ public class SignCheckFrame
     public static SignCheckFrame Angle2000(int lineRow) => new SignCheckFrame().Outline(80, 150, 96, 36, 5).Outline(352, 204, 64, 32, 2)
         .Fill(456, 244, 12, 4, 150, 150, 150).Fill(474, 244, 18, 4, 150, 150, 150).Fill(376, 204 + 2 * lineRow, 80, 4, 60, 160, 60);
 
-    /// <summary>The 200 note straight (88x36) and its digits' area (68x52, scale 1.8) with the digits drawn in their colour.</summary>
-    public static SignCheckFrame Normal200(int r, int g, int b) =>
-        new SignCheckFrame().Outline(56, 132, 88, 36, 6).Outline(104, 190, 68, 52, 1.8).Digits(104, 190, 1.8, r, g, b, 22, 7, 19, 20, 9, 29, 21, 16, 31, 40, 9, 5, 58);
-
-    /// <summary>The 200 note turned by 180° (96x36), digits' area 76x56.</summary>
-    public static SignCheckFrame Reverse200(int r, int g, int b) =>
-        new SignCheckFrame().Outline(32, 132, 96, 36, 6).Outline(380, 186, 76, 56, 1.9).Digits(380, 186, 1.9, r, g, b, 29, 7, 25, 21, 24, 34, 28, 12, 66);
-
-    /// <summary>Blocks (x, y, width, height in the pixels of the window at (x, y) scaled by s) and a line 2 px wide
-    /// at the last value's column over the window's height and past it, all in one colour.</summary>
-    private SignCheckFrame Digits(double x, double y, double s, int r, int g, int b, params int[] shapes)
+    /// <summary>The 200 note straight (88x36) and its digits' area (68x52, scale 1.886) with the digits drawn in their colour, given in
+    /// the digit finder's 324x252 image of the area: the blocks under the area's outline, the stripe at the right over it.</summary>
+    public static SignCheckFrame Normal200(int r, int g, int b)
     {
-        for (int i = 0; i + 3 < shapes.Length; i += 4)
-            Fill(x + shapes[i] * s, y + shapes[i + 1] * s, shapes[i + 2] * s, shapes[i + 3] * s, r, g, b);
-        return Fill(x + shapes[^1] * s, y - 10 * s, 2 * s, 80 * s, r, g, b);
+        const double s = 1.886;
+        return new SignCheckFrame().Outline(70, 150, 88, 36, 5.17)
+            .Stretched(140, 200, 68 * s, 52 * s, 324, 252, r, g, b, 100, 40, 200, 140, 80, 130, 145, 165, 40, 160, 148, 230, 150, 190, 200, 230)
+            .Outline(140, 200, 68, 52, s).Stretched(140, 200, 68 * s, 52 * s, 324, 252, r, g, b, 280, 0, 288, 80);
+    }
+
+    /// <summary>The 200 note turned by 180° (96x36), digits' area 76x56 at scale 2.079, the digits in the reverse finder's 312x264 image.</summary>
+    public static SignCheckFrame Reverse200(int r, int g, int b)
+    {
+        const double s = 2.079;
+        return new SignCheckFrame().Outline(40, 160, 96, 36, 5.17).Outline(330, 210, 76, 56, s)
+            .Stretched(330, 210, 76 * s, 56 * s, 312, 264, r, g, b, 130, 40, 230, 160, 120, 160, 235, 228, 270, 160, 278, 262);
+    }
+
+    /// <summary>Rects (left, top, right, bottom) given in a workW x workH image stretched over the w x h area at (x, y), in one colour.</summary>
+    private SignCheckFrame Stretched(double x, double y, double w, double h, int workW, int workH, int r, int g, int b, params int[] rects)
+    {
+        for (int i = 0; i + 3 < rects.Length; i += 4)
+            Fill(x + rects[i] * w / workW, y + rects[i + 1] * h / workH, (rects[i + 2] - rects[i]) * w / workW, (rects[i + 3] - rects[i + 1]) * h / workH, r, g, b);
+        return this;
     }
 
     /// <summary>Camera noise: each channel of each pixel moved by up to amplitude either way, the same for the same seed.</summary>
@@ -176,13 +185,13 @@ public class SignCheckTests
     }
 
     [Theory]
-    [InlineData(200, 110, 170, "SignAcceptEng")]
-    [InlineData(80, 170, 160, "SignNotAcceptEng")]
+    [InlineData(150, 80, 190, "SignAcceptEng")]
+    [InlineData(90, 120, 200, "SignNotAcceptEng")]
     public void The200IsAcceptedWhenItsDigitsChangeHueWhenTurned(int r, int g, int b, string result)
     {
         using var app = new TestApp("NotShowSignHelp\tint\t1");
         OpenCheck(app, "200");
-        app.Run("camera " + SignCheckFrame.Normal200(80, 170, 160).Save(app.DataPath, "normal"), "wait 2");
+        app.Run("camera " + SignCheckFrame.Normal200(90, 120, 200).Save(app.DataPath, "normal"), "wait 2");
         Assert.Equal("Canvas/Border  RawImage " + Image + "Border200_2.png #FFFFFFFF", Shown(app, "Border"));
         app.Run("camera " + SignCheckFrame.Reverse200(r, g, b).Save(app.DataPath, "turned"), "wait 2");
         Assert.Equal("Canvas/Result  RawImage " + Image + result + ".png #FFFFFFFF", Shown(app, "Result"));

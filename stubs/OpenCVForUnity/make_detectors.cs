@@ -20,11 +20,15 @@
 //   sum to 0, so a uniform area, noisy or not, adds about nothing;
 // - all other blocks (corners, the blocks next to them, the inside): 0, which leaves a few px of
 //   slack for the pyramid's scale steps and the window stride.
-// The bias is -3.2 S: the full outline scores up to +0.8 S; with a side missing (another aspect
+// The bias is -3.27 S: the full outline scores up to +0.73 S; with a side missing (another aspect
 // ratio, a shift of a cell) or a uniform area the score is negative. Camera noise does lower a
 // matched window: in a block that holds a side it shares the block's L2-Hys norm and falls partly
-// on the negative bins, and +-3 per channel takes about 0.1 S off. The margin keeps enough of the
-// windows around the outline over the callers' hit thresholds (0.4 to 0.6) for the grouping.
+// on the negative bins. Lines of different outlines can also line up as one window. Both margins
+// were measured on the tests' frames: at -3.2 S the 200 note's top, bottom and right side with its
+// digits' window's right side were found as the turned 200's digits' window, from -3.21 S not; the
+// 2000 notes and their marks under +-5 per channel noise were all found down to -3.32 S and some
+// lost from -3.34 S. -3.27 S lies between, keeping enough of the windows around the outline over
+// the callers' hit thresholds (0.4 to 0.6) for the grouping.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -56,7 +60,7 @@ foreach (var (path, W, H) in detectors)
                 else if (ringY && midX) v = k == 4 ? aH : k == 0 || k == 8 ? -aH / 2 : 0;
                 values.Add(v);
             }
-    values.Add(-3.2 * S);
+    values.Add(-3.27 * S);
     var text = new StringBuilder();
     text.Append($"# Stand-in HOG detector, not trained ({W}x{H} window, block 8x8, stride 4x4, cell 8x8, 9 bins; " +
         $"{values.Count - 1} weights then the bias): answers to a dark frame 3 px thick whose outer edge is 3 px inside " +
