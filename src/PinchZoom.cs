@@ -257,12 +257,14 @@ public class PinchZoom : MonoBehaviour {
     }
 
     /// <summary>
-    /// Centre, scale 1 and a centred pivot, then the surrounding UI is shown again.
+    /// Centre, scale 1 (the markers' size for it, as Rescale sets it) and a centred pivot, then the
+    /// surrounding UI is shown again.
     /// </summary>
     void ReturnToDefaults()
     {
         transform.localPosition = Vector3.zero;
         transform.localScale = Vector3.one;
+        foreach (Transform child in transform.Find("Canvas [Signs on banknote]").transform) child.localScale = new Vector3(1.3f, 1.3f);
         transform.GetComponent<RectTransform>().pivot = new Vector2(0.5f, 0.5f);
         UnhideAlmostAll();
     }

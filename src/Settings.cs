@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Assets.Resources.StringResources;
 using Assets.Scripts;
 using UnityEngine;
@@ -118,7 +119,7 @@ public GameObject CurrentLangString;
         // A comma is turned into a point so that decimal input like "1,5" parses as 1.5.
         text = text.Replace(",", ".");
         float scale;
-        if (!float.TryParse(text, out scale))
+        if (!float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out scale))
             return;
         
         // Only values strictly between 0.01 and 10 are saved; anything else is ignored and the old

@@ -142,8 +142,8 @@ public class SignInfoScreenImposer : MonoBehaviour
         // In landscape the left anchor moves to 1, so the images sit on the right side and are
         // 1000 wide, mirroring the text's right inset of 950.
         HelpImages.GetComponent<RectTransform>().anchorMin = new Vector2(1f, 0f);
-        HelpImages.GetComponent<RectTransform>().offsetMax = new Vector2(-1000f, -300);
-        HelpImages.GetComponent<RectTransform>().offsetMin = new Vector2(0f, 300);
+        HelpImages.GetComponent<RectTransform>().offsetMax = new Vector2(0f, -300);
+        HelpImages.GetComponent<RectTransform>().offsetMin = new Vector2(-1000f, 300);
         HelpImages.GetComponent<AspectRatioFitter>().enabled = true;
         HelpImages.GetComponent<AspectRatioFitter>().aspectRatio = 1.0f;
 

@@ -310,6 +310,8 @@ public class SignCheckTests
         foreach (var color in changes.ReverceCascade.AveredgeColors)
             color.AvColor = r2 < 0 ? null : new RGB { R = r2, G = g2, B = b2 };
         Assert.Equal(expected, changes.GetSignCheckResult());
+        changes.ReverceCascade.AveredgeColors = null;
+        Assert.Equal(SignCheckResult.NotComplete, changes.GetSignCheckResult());
     }
 
     /// <summary>A one-channel Mat of the given rows, each row's value in every column.</summary>
@@ -336,7 +338,7 @@ public class SignCheckTests
             columns.put(0, col, 0);
         var band = PositionsFinder.GetLeftRihtPosForInverceRow(columns);
         Assert.Equal((3, 10, 7), (band.Left, band.Right, band.Width));
-        Assert.Throws<InvalidOperationException>(() => PositionsFinder.GetLeftRihtPosForInverceRow(new Mat(2, 20, CvType.CV_8UC1, new Scalar(200))));
+        Assert.Null(PositionsFinder.GetLeftRihtPosForInverceRow(new Mat(2, 20, CvType.CV_8UC1, new Scalar(200))));
     }
 
     /// <summary>The mark's crop as the scanner gets it (60x44 at scale 3): the outline, the grey right line and the green moving line.</summary>
@@ -371,6 +373,6 @@ public class SignCheckTests
         Assert.Equal(found, rects != null);
         Assert.Equal(found ? 3 : 0, rects?.Count(r => r.y > 40 && r.y + r.height < 230) ?? 0);
         Assert.Contains(Host.Log, l => l.StartsWith(found ? "Bnk17 numbers" : "NULL numbers"));
-        Assert.Throws<InvalidOperationException>(() => Rub200NumbersFinder.GetNumbersRectsForNormalPosition(new SignCheckFrame(324, 252).ToMat()));
+        Assert.Throws<NullReferenceException>(() => Rub200NumbersFinder.GetNumbersRectsForNormalPosition(new SignCheckFrame(324, 252).ToMat()));
     }
 }

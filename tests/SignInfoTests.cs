@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -26,6 +27,7 @@ public class SignInfoTests
         var dump = app.Dump();
         Assert.Contains(Panel + "Banknote  anchor=(0.5, 0.75)  RawImage Image/Banknotes/2000/2017/vl_a.png #FFFFFFFF", dump);
         Assert.Contains(Panel + "Sign/Res1  RawImage Image/Signs/2000/2017/tactile.png #FFFFFFFF", dump);
+        Assert.Equal(Quaternion.identity, Rect(Panel + "Sign/Res1").localRotation);
         Assert.Contains(Texts + "Title  Text \"Tactile strokes\"", dump);
         Assert.Contains(Texts + "Type  Text \"Feature felt by touch\"", dump);
         Assert.Contains("Canvas/SignSelection/Signs/Sign12  Image #FFFFFFFF  Button off", dump);
@@ -61,13 +63,14 @@ public class SignInfoTests
     [InlineData("200", "InclineSign", "0 0.3 -1", 0.675f)]   // 27° of 40°
     [InlineData("200", "InclineSign", "0 0.6 -1", 1f)]       // 54°, past 40°
     [InlineData("2000", "LumenSign", "0.2 0 -1", 0.514f)]    // 18° of 35°
-    public void TiltInActionBlendsTheViewsWithinTheViewAngle(string nominal, string kind, string tilt, float blend)
+    [InlineData("2000", "LumenSign", "0.3 -1 0", 0.257f, "0.2 -1 0")] // upright: 9° from the pose at the click
+    public void TiltInActionBlendsTheViewsWithinTheViewAngle(string nominal, string kind, string tilt, float blend, string start = "0 0 -1")
     {
         using var app = new TestApp();
         Open(app, nominal, kind);
         var res1 = Host.Find(Panel + "Sign/Res1").GetComponent<RawImage>();
         var res2 = Host.Find(Panel + "Sign/Res2").GetComponent<RawImage>();
-        app.Run("click Canvas/MenuPanel/Action", "tilt " + tilt, "wait 4");
+        app.Run("tilt " + start, "click Canvas/MenuPanel/Action", "tilt " + tilt, "wait 4");
         Assert.Equal(blend, res2.color.a, 2);
         Assert.Equal(1 - blend, res1.color.a, 2);
 
@@ -126,7 +129,10 @@ public class SignInfoTests
         Assert.Contains(Panel + "Sign/Res2  RawImage Image/Signs/2000/2017/raised_print_relief.png #FFFFFFFF", dump);
         Assert.Equal(new Vector2(540, 112), Rect(Panel + "Banknote/Frame").sizeDelta, new Vector2Comparer());
 
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ru-RU"); // a comma is the decimal separator there
         app.Run("type Canvas/Settings/ScaleInput 1,5");
+        CultureInfo.CurrentCulture = culture;
         Assert.Equal(new Vector3(1.5f, 1.5f, 1.5f), Rect(Panel + "Sign/Res2").localScale);
         app.Run("type Canvas/Settings/ScaleInput 0", "type Canvas/Settings/ScaleInput 20");
         Assert.Equal(new Vector3(1.5f, 1.5f, 1.5f), Rect(Panel + "Sign/Res2").localScale);
@@ -159,6 +165,7 @@ public class SignInfoTests
         Open(app, "200", "InclineSign");
         var content = Host.Find("Canvas/Content");
         Assert.NotNull(content.GetComponent<HorizontalLayoutGroup>());
+        Assert.Equal(1000, Rect("Canvas/Helps/HelpImages").rect.width);
         Assert.Equal(new Vector2(240, 154), Rect("Canvas/Helps/HelpImages/Image1").sizeDelta, new Vector2Comparer());
 
         app.Run("orientation Portrait");

@@ -278,17 +278,20 @@ namespace UnityEngine
         public static Object Load(string path) => Host.LoadPrefab(path);
     }
 
-    /// <summary>A request for a local file (a path or file:// address), done at once.</summary>
-    public class WWW
+    /// <summary>A request for a local file (a path or file:// address), done at once; a missing file is an error.</summary>
+    public class WWW : IDisposable
     {
         public WWW(string url)
         {
             string path = url.StartsWith("file://") ? url.Substring(7) : url;
             bytes = File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
+            error = File.Exists(path) ? null : "Cannot open " + path;
         }
 
         public bool isDone => true;
         public byte[] bytes { get; }
+        public string error { get; }
+        public void Dispose() { }
         public string text => System.Text.Encoding.UTF8.GetString(bytes);
     }
 

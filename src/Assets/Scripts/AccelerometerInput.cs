@@ -110,9 +110,7 @@ namespace Assets.Scripts
             }
             else
             {
-                // When z is not negative the start offset is added rather than subtracted, unlike
-                // the other branch.
-                value = value + StartAccelerometerPosition.x;
+                value = value - StartAccelerometerPosition.x;
             }
 
             var preValue = value > 0.75f ? 0.75f :

@@ -15,7 +15,7 @@ namespace Assets.Scripts
             // cannot be read with File APIs.
             String filePath = Application.streamingAssetsPath + "/" + fileName;
 
-            var loadingReturn = new WWW(filePath);
+            using var loadingReturn = new WWW(filePath);
             while (!loadingReturn.isDone)
             {
             }
@@ -27,7 +27,7 @@ namespace Assets.Scripts
         {
             string filePath = Application.streamingAssetsPath + "/" + fileName;
 
-            var loadingReturn = new WWW(filePath);
+            using var loadingReturn = new WWW(filePath);
 
             while (!loadingReturn.isDone)
             {
@@ -98,10 +98,13 @@ namespace Assets.Scripts
             string filepath = Application.streamingAssetsPath + "/" + filename;
             string destPath = Application.persistentDataPath + "/" + filename;
 
-            var loadingReturn = new WWW(filepath);
+            using var loadingReturn = new WWW(filepath);
             while (!loadingReturn.isDone)
             {
             }
+            // A failed load leaves the copy as it is, rather than writing an empty file.
+            if (!string.IsNullOrEmpty(loadingReturn.error))
+                return;
 
             // Makes sure the subfolders exist for file names that contain directories.
             if (!System.IO.Directory.Exists(System.IO.Path.GetDirectoryName(destPath)))

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Assets.Scripts.Db
 {
@@ -18,11 +19,11 @@ namespace Assets.Scripts.Db
 
         public static Nullable<float> GetNullFloat(this object value)
         {
-            // Throws on a null value; the parse uses the current culture, so the decimal separator
-            // depends on the device locale.
-            var strFloat = value.ToString();
+            // The text and the parse use the invariant culture, so a point is the decimal separator
+            // whatever the device locale.
+            var strFloat = Convert.ToString(value, CultureInfo.InvariantCulture);
             float @float;
-            if (float.TryParse(strFloat, out @float))
+            if (float.TryParse(strFloat, NumberStyles.Float, CultureInfo.InvariantCulture, out @float))
             {
                 return @float;
             }

@@ -466,9 +466,8 @@ WHERE {0}", tmp);
 
         public Quaternion GetRotation()
         {
-            // The w component is always 0 here, so the values are passed straight through as
-            // quaternion components, not as Euler angles.
-            return new Quaternion(rot_x ?? 0, rot_y ?? 0, rot_z ?? 0, 0);
+            // The values are Euler angles in degrees; missing ones are 0, which gives no rotation.
+            return Quaternion.Euler(rot_x ?? 0, rot_y ?? 0, rot_z ?? 0);
         }
 
         internal Vector3 GetScale()

@@ -39,6 +39,7 @@ namespace Assets.Scenes.SignCheck.Scripts
             rgb.R /= avColorMatInTarget.rows() * avColorMatInTarget.cols();
             rgb.G /= avColorMatInTarget.rows() * avColorMatInTarget.cols();
             rgb.B /= avColorMatInTarget.rows() * avColorMatInTarget.cols();
+            avColorMatInTarget.Dispose();
 
             return rgb;
         }

@@ -98,11 +98,9 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
                 Name = ".hog_200_reverce_full_96_36_img5000",
             };
 
-            // This stage belongs to the reverse view but uses FrontBanknote as its position,
-            // unlike hogCascade3.
             var hogCascade4 = new HogCascade
             {
-                BanknotePosition = BanknotePositions.FrontBanknote,
+                BanknotePosition = BanknotePositions.AngleBanknote,
                 CascadePath = CascadePaths.hog_200_reverce_hmc_76_56,
                 Scale = 1.0,
                 Color = new Scalar(0, 250, 0, 255),

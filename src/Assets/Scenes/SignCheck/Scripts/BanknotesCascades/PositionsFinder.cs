@@ -36,7 +36,7 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
 
             if(!isReverce)
             {
-                for(int i = 0; i < blurMat.rows() - 1; i++)
+                for(int i = 0; i < blurMat.rows(); i++)
                 {
                     if (rowExtremums[i] < porog)
                         return i;
@@ -113,7 +113,7 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
                 }
             }
 
-            int maxIndexesCount = groupedIndexes.Max(item => item.Count);
+            int maxIndexesCount = groupedIndexes.Select(item => item.Count).DefaultIfEmpty().Max();
             // Ties in group size go to the earliest group found, which is the leftmost.
             var prefferItemIndexes = groupedIndexes.FirstOrDefault(item => item.Count == maxIndexesCount);
 

@@ -65,6 +65,7 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
             if (wCf < 0.8 || hCf > 2.2 || wCf > 1f || hCf < 1.5)
             {
                 Debug.Log("NULL numbers w=" + wCf + " h=" + hCf);
+                image.Dispose();
                 return null;
             }
             Debug.Log("Bnk17 numbers w=" + wCf + " h=" + hCf);
@@ -72,7 +73,7 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
             // called top is the bottom row.
             var reletiveRects = GetNormalNumberRects(botomLeftRihtPos, topLeftRihtPos);
             // Rects are built in working-image coordinates and are mapped back to the input Mat
-            // size before returning. The early-null path returns before image.Dispose.
+            // size before returning.
             List<Rect> scaleRects = PositionsFinder.ScaleRects(reletiveRects, inputMat, image);
             image.Dispose();
             return scaleRects;
@@ -109,6 +110,7 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
             if (wCf < 1 || hCf > 2 || wCf>1.3 || hCf<1.4)
             {
                 Debug.Log("NULL numbers w=" +wCf +" h="+hCf);
+                image.Dispose();
                 return null;
             }
             Debug.Log("Bnk17 numbers w=" +wCf +" h="+hCf);
@@ -319,7 +321,7 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
             for (int i = rows.Count-3; i >= 2; i--)
             {
                 int a = rows[i - 2].Right - rows[i - 2].Left;
-                int b = rows[i - 2].Right - rows[i - 2].Left;
+                int b = rows[i - 1].Right - rows[i - 1].Left;
                 int c = rows[i].Right - rows[i].Left;
                 int d = rows[i + 1].Right - rows[i + 1].Left;
                 int e = rows[i + 2].Right - rows[i + 2].Left;
@@ -382,7 +384,7 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
             {
 
                 int a = rows[i -2].Right - rows[i -2].Left;
-                int b = rows[i -2].Right - rows[i -2].Left;
+                int b = rows[i -1].Right - rows[i -1].Left;
                 int c = rows[i].Right - rows[i].Left;
                 int d = rows[i + 1].Right - rows[i + 1].Left;
                 int e = rows[i + 2].Right - rows[i + 2].Left;

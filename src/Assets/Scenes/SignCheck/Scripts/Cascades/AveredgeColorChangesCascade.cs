@@ -180,10 +180,9 @@ namespace Assets.Scenes.SignCheck.Scripts.Cascades
         private RGB GetNormalRgbAvColor(HogCascade cascade, int index)
         {
             RGB result = null;
-            // A missing list or index yields a non-null empty RGB rather than null, so
-            // GetSignCheckResult does not report NotComplete for it.
+            // A missing list or index yields null, so GetSignCheckResult reports NotComplete for it.
             if (cascade.AveredgeColors == null || cascade.AveredgeColors.Count<=index) {
-                return new RGB();
+                return null;
             }
             // Reads AvColor under its mutex; the returned reference is then used without the lock.
             cascade.AveredgeColors[index].AvColorMutex.WaitOne();
