@@ -284,8 +284,9 @@ namespace UnityEngine
         public WWW(string url)
         {
             string path = url.StartsWith("file://") ? url.Substring(7) : url;
-            bytes = File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
-            error = File.Exists(path) ? null : "Cannot open " + path;
+            bool exists = File.Exists(path);
+            bytes = exists ? File.ReadAllBytes(path) : new byte[0];
+            error = exists ? null : "Cannot open " + path;
         }
 
         public bool isDone => true;
