@@ -43,7 +43,7 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
         public static BanknoteCascades Get200HogCascades()
         {
             // First stage for the front of the 200 note, run at 0.3 scale over the whole frame.
-            var hogCascade = new HogCascade
+            var normalCascade = new HogCascade
             {
                 BanknotePosition = BanknotePositions.FrontBanknote,
                 CascadePath = CascadePaths.hog_200_normal_full_88_36_img5000,
@@ -54,7 +54,7 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
                 Name = ".hog_200_normal_full_88_36_img5000",
             };
 
-            var hogCascade2 = new HogCascade
+            var normalSecondCascade = new HogCascade
             {
                 BanknotePosition = BanknotePositions.FrontBanknote,
                 CascadePath = CascadePaths.hog_200_normal_hmc_68_52,
@@ -85,9 +85,9 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
             
             // The second stage searches a 70 by 56 area offset by -20 and -10 from the first
             // stage's hit.
-            hogCascade.AddParrent(hogCascade2, new Rect(new Point(-20, -10), new Size(70, 56)));
+            normalCascade.AddParrent(normalSecondCascade, new Rect(new Point(-20, -10), new Size(70, 56)));
             
-            var hogCascade3 = new HogCascade
+            var reverseCascade = new HogCascade
             {
                 BanknotePosition = BanknotePositions.AngleBanknote,
                 CascadePath = CascadePaths.hog_200_reverce_full_96_36_img5000,
@@ -98,7 +98,7 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
                 Name = ".hog_200_reverce_full_96_36_img5000",
             };
 
-            var hogCascade4 = new HogCascade
+            var reverseSecondCascade = new HogCascade
             {
                 BanknotePosition = BanknotePositions.AngleBanknote,
                 CascadePath = CascadePaths.hog_200_reverce_hmc_76_56,
@@ -128,14 +128,14 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
             };
             
             // The reverse second stage searches an 86 by 56 area offset by 30 and -10.
-            hogCascade3.AddParrent(hogCascade4, new Rect(new Point(30, -10), new Size(86, 56)));
+            reverseCascade.AddParrent(reverseSecondCascade, new Rect(new Point(30, -10), new Size(86, 56)));
             
             // Compares the mean colors from the normal and reverse second stages, with 14 as the
             // required difference.
-            var colorChangesCascadesNormal = new AveredgeColorChangesCascade
+            var colorChangesCascade = new AveredgeColorChangesCascade
             {
-                NormalCascade = hogCascade2,
-                ReverceCascade = hogCascade4,
+                NormalCascade = normalSecondCascade,
+                ReverceCascade = reverseSecondCascade,
                 PositiveDiference = 14
             }; 
             
@@ -146,10 +146,10 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
                 BnkName = "200",
                 HogCascades = new[]
                 {
-                    hogCascade,
-                    hogCascade3
+                    normalCascade,
+                    reverseCascade
                 },
-                AveredgeColorChangesCascade = colorChangesCascadesNormal,
+                AveredgeColorChangesCascade = colorChangesCascade,
                 IsFlashLedActivate = true
             };
         }
