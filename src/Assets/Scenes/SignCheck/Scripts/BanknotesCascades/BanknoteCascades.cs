@@ -85,7 +85,7 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
             
             // The second stage searches a 70 by 56 area offset by -20 and -10 from the first
             // stage's hit.
-            normalCascade.AddParrent(normalSecondCascade, new Rect(new Point(-20, -10), new Size(70, 56)));
+            normalCascade.AddInsideCascade(normalSecondCascade, new Rect(new Point(-20, -10), new Size(70, 56)));
             
             var reverseCascade = new HogCascade
             {
@@ -128,7 +128,7 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
             };
             
             // The reverse second stage searches an 86 by 56 area offset by 30 and -10.
-            reverseCascade.AddParrent(reverseSecondCascade, new Rect(new Point(30, -10), new Size(86, 56)));
+            reverseCascade.AddInsideCascade(reverseSecondCascade, new Rect(new Point(30, -10), new Size(86, 56)));
             
             // Compares the mean colors from the normal and reverse second stages, with 14 as the
             // required difference.
@@ -140,7 +140,7 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
             }; 
             
             // Only the two first stages are listed; the second stages are reached through
-            // AddParrent.
+            // AddInsideCascade.
             return new BanknoteCascades
             {
                 BnkName = "200",

@@ -38,7 +38,7 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
             };
             // The sub-rect (40,7,34,30) lies inside the 88x48 parent window (40+34=74, 7+30=37).
             // Change it together with WinSize.
-            frontCascade.AddParrent(frontSecondCascade, new Rect(40, 7, 34, 30));
+            frontCascade.AddInsideCascade(frontSecondCascade, new Rect(40, 7, 34, 30));
 
 
 
@@ -70,7 +70,7 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
             };
             // The sub-rect (54,3,32,26) must fit inside the 96x36 parent window: 54+32=86 and
             // 3+26=29.
-            angleCascade.AddParrent(angleSecondCascade, new Rect(54, 3, 32, 26));
+            angleCascade.AddInsideCascade(angleSecondCascade, new Rect(54, 3, 32, 26));
 
 
 

@@ -133,16 +133,16 @@ namespace Assets.Scenes.SignCheck.Scripts.Cascades
         /// </summary>
         /// <param name="cascade"></param>
         /// <param name="cascadePosition"></param>
-        public void AddParrent(HogCascade cascade, Rect cascadePosition)
+        public void AddInsideCascade(HogCascade cascade, Rect cascadePosition)
         {
             // Adds to the InsideCascades list, which ClearCascade walks recursively.
-            var insInsideCascade = new InsideCascade() {Cascade = cascade, CascadePosition = cascadePosition};
-            this.InsideCascades.Add(insInsideCascade);
+            var insideCascade = new InsideCascade() {Cascade = cascade, CascadePosition = cascadePosition};
+            this.InsideCascades.Add(insideCascade);
         }
-        public void AddParrent(HogCascade cascade, Rect cascadePosition, float preferedWidth, float preferedHeight)
+        public void AddInsideCascade(HogCascade cascade, Rect cascadePosition, float preferedWidth, float preferedHeight)
         {
-            var insInsideCascade = new InsideCascade() { Cascade = cascade, CascadePosition = cascadePosition,PreferedSize = new Size(preferedWidth, preferedHeight) };
-            this.InsideCascades.Add(insInsideCascade);
+            var insideCascade = new InsideCascade() { Cascade = cascade, CascadePosition = cascadePosition,PreferedSize = new Size(preferedWidth, preferedHeight) };
+            this.InsideCascades.Add(insideCascade);
         }
 
     }
