@@ -68,9 +68,9 @@ namespace Assets.Scenes.SignCheck.Scripts.Cascades
                 }
                 result += String.Format("de({0})={1} ",numberSigns[i], hueDifrence);
 
-                int hueN = Convert.ToInt32(GetSaturationValue(nAv));
-                int hueR = Convert.ToInt32(GetSaturationValue(rAv));
-                result += String.Format("st[{0};{1}]", hueN, hueR);
+                int saturationN = Convert.ToInt32(GetSaturationValue(nAv));
+                int saturationR = Convert.ToInt32(GetSaturationValue(rAv));
+                result += String.Format("st[{0};{1}]", saturationN, saturationR);
             }
             result += String.Format(" maxHUE={0} ", maxHueDifrence);
             // LAB values are logged only when the hue check would not accept.
@@ -169,15 +169,15 @@ namespace Assets.Scenes.SignCheck.Scripts.Cascades
 
         private RGB GetNormalRgbAvColor(int index)
         {
-            return GetNormalRgbAvColor(NormalCascade, index);
+            return GetRgbAvColor(NormalCascade, index);
         }
 
         private RGB GetReverceRgbAvColor(int index)
         {
-            return GetNormalRgbAvColor(ReverceCascade, index);
+            return GetRgbAvColor(ReverceCascade, index);
         }
 
-        private RGB GetNormalRgbAvColor(HogCascade cascade, int index)
+        private RGB GetRgbAvColor(HogCascade cascade, int index)
         {
             RGB result = null;
             // A missing list or index yields null, so GetSignCheckResult reports NotComplete for it.
