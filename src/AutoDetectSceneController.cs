@@ -38,9 +38,9 @@ public class AutoDetectSceneController : MonoBehaviour
     public void OnCheckBanknoteSignCall()
     {
         // GetInt returns 0 for a missing key, so help is shown until the value 1 is stored.
-        int isHelpNeedBeShown = PlayerPrefs.GetInt("NotShowSignHelp");
+        int notShowSignHelp = PlayerPrefs.GetInt("NotShowSignHelp");
 
-        if (isHelpNeedBeShown == 1)
+        if (notShowSignHelp == 1)
         {
             Screen.orientation = ScreenOrientation.LandscapeLeft;
 

@@ -89,10 +89,10 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
                     colsExtremums[j] += value;
                 }
             }
-            var rowsMax = GetAvMaximum(colsExtremums.ToList());
-            var rowsMin = GetAvMinimum(colsExtremums.ToList());
+            var colsMax = GetAvMaximum(colsExtremums.ToList());
+            var colsMin = GetAvMinimum(colsExtremums.ToList());
 
-            double porog = (rowsMax + rowsMin) / 2f;
+            double porog = (colsMax + colsMin) / 2f;
 
             List<List<int>> groupedIndexes = new List<List<int>>();
             // Dark columns at most 4 apart join one group. For example, dark columns 3, 6 and 10
