@@ -35,7 +35,6 @@ namespace Assets.Scripts.Db
             var image = new BanknoteImage() { ModificationId = modificationId, BnkSide = bnkSide };
             var dbConnection = DbConnection.GetDbConnection();
             // Side "1" reads pic_a as the front; any other value swaps the pair.
-            var backSideColumn = bnkSide == "1" ? "pic_a" : "pic_r";
 
             var sql = @"SELECT pic_a, pic_r
                     FROM picture AS p
@@ -94,7 +93,7 @@ namespace Assets.Scripts.Db
             sql = "SELECT p.pic_light_code FROM picture AS p WHERE p.modification_id = @modificationId GROUP BY p.pic_light_code";
 
 
-            var resipceList = new List<string>();
+            var lightCodes = new List<string>();
 
             using (var dbcmd = dbConnection.CreateCommand())
             {
@@ -104,12 +103,12 @@ namespace Assets.Scripts.Db
                 {
                     while (reader.Read())
                     {
-                        resipceList.Add(reader.GetString(0));
+                        lightCodes.Add(reader.GetString(0));
                     }
                 }
             }
 
-            data.Lights = resipceList.ToArray();
+            data.Lights = lightCodes.ToArray();
 
             sql = "SELECT p.pic_a, p.pic_r FROM picture AS p WHERE p.modification_id = @modificationId   AND p.pic_light_code = @lightCode ";
 

@@ -267,7 +267,7 @@ WHERE sign_id = {0}
             if (signResourceIds.Count == 0)
                 return items;
             var dbcon = DbConnection.GetDbConnection();
-            var tmp = String.Join(" OR ", signResourceIds.Select(id => string.Format(" res.sign_res_id = {0} ", id.ToString())).ToArray());
+            var idConditions = String.Join(" OR ", signResourceIds.Select(id => string.Format(" res.sign_res_id = {0} ", id.ToString())).ToArray());
             var cmdText = string.Format(@"
 SELECT 
 res.sign_res_id,
@@ -296,7 +296,7 @@ res.layer
 
 FROM sign_res AS res
 
-WHERE {0}", tmp);
+WHERE {0}", idConditions);
 
             using (var cmd = dbcon.CreateCommand())
             {

@@ -62,13 +62,13 @@ WHERE id=@id";
           if (stringResourcesIds.Count == 0)
              return items;
           IDbConnection dbcon = DbConnection.GetDbConnection();
-          var tmp = String.Join(" OR ", stringResourcesIds.Select(id => string.Format(" id = {0} ", id.ToString())).ToArray());
+          var idConditions = String.Join(" OR ", stringResourcesIds.Select(id => string.Format(" id = {0} ", id.ToString())).ToArray());
           var cmdText = string.Format(@"
 SELECT id,
        rus_string,
        eng_string
   FROM string_res
-WHERE {0}", tmp);
+WHERE {0}", idConditions);
 
           using (var cmd = dbcon.CreateCommand())
           {
