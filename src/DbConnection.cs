@@ -22,10 +22,9 @@ public static class DbConnection
             return _initializeDbConnection;
         }
 
-        string path = string.Empty;
         // The database is opened from the Android local file path, so CopyDbToLocal must have run
         // before the first query.
-        path = Assets.Scripts.AssetPath.GetAndroidFilePath(_dbName);
+        string path = Assets.Scripts.AssetPath.GetAndroidFilePath(_dbName);
         var connectionString = "URI=file:" + path;
 
         var dbcon = new SqliteConnection(connectionString);

@@ -172,10 +172,6 @@ public class PinchZoom : MonoBehaviour {
     {
         _isDoubleTouch = true;
 
-        var mousePos = new Vector2(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y);
-
-        var mousePosCopy = new Vector2(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y);
-
         // Store both touches.
         Touch touchZero = Input.GetTouch(0);
         Touch touchOne = Input.GetTouch(1);
@@ -227,13 +223,11 @@ public class PinchZoom : MonoBehaviour {
     void Move()
     {
         Debug.Log("Move");
-        var mousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-
-        Touch mosueTouch = Input.GetTouch(0);
+        Touch touchZero = Input.GetTouch(0);
 
         // Find the position in the previous frame of each touch.
-        Vector2 touchZeroPos = mosueTouch.position;
-        Vector2 touchZeroPrevPos = mosueTouch.position - mosueTouch.deltaPosition;
+        Vector2 touchZeroPos = touchZero.position;
+        Vector2 touchZeroPrevPos = touchZero.position - touchZero.deltaPosition;
         Vector2 diff = touchZeroPos - touchZeroPrevPos;
 
         // A step is applied only if the new position stays within half the screen size times the

@@ -15,9 +15,9 @@ namespace Assets.Scripts
         /// </summary>
         const int avCount = 4;
 
-        private System.Collections.Generic.List<float> RotXList = new System.Collections.Generic.List<float>();
-        private System.Collections.Generic.List<float> RotYList = new System.Collections.Generic.List<float>();
-        private System.Collections.Generic.List<float> RotZList = new System.Collections.Generic.List<float>();
+        private List<float> RotXList = new List<float>();
+        private List<float> RotYList = new List<float>();
+        private List<float> RotZList = new List<float>();
 
         public float AveregeRotX;
         public float AveregeRotY;
@@ -39,9 +39,9 @@ namespace Assets.Scripts
                 isPlay = value;
                 if (isPlay)
                 {
-                    RotXList = new System.Collections.Generic.List<float>();
-                    RotYList = new System.Collections.Generic.List<float>();
-                    RotZList = new System.Collections.Generic.List<float>();
+                    RotXList = new List<float>();
+                    RotYList = new List<float>();
+                    RotZList = new List<float>();
                     // isPlay is already true at this point, so InitStartValue records the current
                     // pose.
                     InitStartValue();
@@ -139,8 +139,6 @@ namespace Assets.Scripts
         {
             if (!IsPlay)
                 return;
-
-            var acceleration = Input.acceleration;
 
             RotXList.Add(GetAccelerometerRotX());
             if(RotXList.Count > avCount)

@@ -14,10 +14,9 @@ namespace Assets.Scenes.SignCheck.Scripts
         /// </summary>
         internal static RGB FindAvColor(Mat locRgbaMat, Rect insideRectInCameraSize, HogCascade cascade)
         {
-            Mat cameraMat = locRgbaMat;
             // This Mat is a submatrix over the camera data, so the rectangle must lie inside the
             // frame.
-            Mat avColorMatInTarget  = new Mat(cameraMat, insideRectInCameraSize);
+            Mat avColorMatInTarget  = new Mat(locRgbaMat, insideRectInCameraSize);
             RGB rgb = new RGB();
             for (var row = 0; row < avColorMatInTarget.rows(); row++)
             {
