@@ -48,7 +48,7 @@ public class AllSignsScene : MonoBehaviour
         // front has a single start state.
         if (DataTransferer.TransferObject.Side == "2")
         {
-            if ((Screen.orientation == ScreenOrientation.Portrait || Screen.orientation == ScreenOrientation.PortraitUpsideDown))
+            if (Screen.orientation == ScreenOrientation.Portrait || Screen.orientation == ScreenOrientation.PortraitUpsideDown)
             {
                 BanknoteCanvas.GetComponent<Animator>().Play("OnRVertical");
             }
@@ -302,7 +302,7 @@ public class AllSignsScene : MonoBehaviour
     {
         if (DataTransferer.TransferObject.Side == "2")
         {
-            if (Screen.orientation == ScreenOrientation.Landscape ||
+            if (Screen.orientation == ScreenOrientation.LandscapeLeft ||
                 Screen.orientation == ScreenOrientation.Landscape ||
                 Screen.orientation == ScreenOrientation.LandscapeRight)
             {
@@ -316,7 +316,7 @@ public class AllSignsScene : MonoBehaviour
         }
         else
         {
-            if (Screen.orientation == ScreenOrientation.Landscape ||
+            if (Screen.orientation == ScreenOrientation.LandscapeLeft ||
                 Screen.orientation == ScreenOrientation.Landscape ||
                 Screen.orientation == ScreenOrientation.LandscapeRight)
             {

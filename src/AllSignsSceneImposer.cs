@@ -96,7 +96,7 @@ public class AllSignsSceneImposer : MonoBehaviour
         }
         currentScreenOrientation = orientation;
         if (
-            orientation == ScreenOrientation.Landscape ||
+            orientation == ScreenOrientation.LandscapeLeft ||
             orientation == ScreenOrientation.Landscape ||
             orientation == ScreenOrientation.LandscapeRight)
         {

@@ -112,7 +112,7 @@ public class SignInfoScreenImposer : MonoBehaviour
         HelpImages.GetComponent<AspectRatioFitter>().aspectRatio = 1.0f;
 
         InfoText.GetComponent<RectTransform>().offsetMin = new Vector2(50f, 0f);
-        InfoText.GetComponent<RectTransform>().offsetMax = new Vector2(-50f, -(180));
+        InfoText.GetComponent<RectTransform>().offsetMax = new Vector2(-50f, -180);
 
         // Help images are rebuilt after every layout change, so they match the new rect sizes.
         HelpsController.InitHelpImages();

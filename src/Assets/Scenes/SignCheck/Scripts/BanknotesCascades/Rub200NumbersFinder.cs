@@ -312,7 +312,7 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
             double cf = 0.9;
             // The reference width is the mean of the widest 10% of rows. If that count rounds to
             // zero, Average on an empty sequence throws InvalidOperationException.
-            double averege = rows.OrderByDescending(item => (item.Right-item.Left)).ToArray<LeftRihtPos>().Take<LeftRihtPos>(Convert.ToInt32((endRow-startRow)*0.1))
+            double averege = rows.OrderByDescending(item => (item.Right-item.Left)).ToArray().Take(Convert.ToInt32((endRow-startRow)*0.1))
                 .Average(item => (item.Right - item.Left));
             double border = averege * cf;
             int foundIndex = -1;
@@ -338,7 +338,7 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
             foundIndex = foundIndex- 2;
             // Clamps to the last row when the adjusted index runs past the list end; a negative
             // index here would throw.
-            LeftRihtPos result = rows.Count - 1 > foundIndex? rows[foundIndex] : rows.Last<LeftRihtPos>();
+            LeftRihtPos result = rows.Count - 1 > foundIndex? rows[foundIndex] : rows.Last();
             // Re-finds the chosen row's index by reference, and if instances repeat the last match
             // wins.
             for (int i = 0; i < rows.Count; i++)
@@ -374,7 +374,7 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
                 rows.Add(row);
             }
             double cf = 0.7;
-            double averege = rows.OrderByDescending(item => (item.Right-item.Left)).ToArray<LeftRihtPos>().Take<LeftRihtPos>(Convert.ToInt32((endRow-startRow)*0.1))
+            double averege = rows.OrderByDescending(item => (item.Right-item.Left)).ToArray().Take(Convert.ToInt32((endRow-startRow)*0.1))
                 .Average(item => (item.Right - item.Left));
             double border = averege * cf;
             int foundIndex = -1;
@@ -399,7 +399,7 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
                 foundIndex = Convert.ToInt32(0.34 * rows.Count);
             }
             foundIndex = foundIndex + 2;
-            LeftRihtPos result = rows.Count - 1 > foundIndex ? rows[foundIndex] : rows.Last<LeftRihtPos>();
+            LeftRihtPos result = rows.Count - 1 > foundIndex ? rows[foundIndex] : rows.Last();
             for (int i = 0; i < rows.Count; i++)
             {
                 if (rows[i] == result)
