@@ -252,7 +252,7 @@ public class AllSignsScene : MonoBehaviour
             SignButtonBehaviour.SetPivot(Screen.orientation);
 
             Button btn = signButton.GetComponent<Button>();
-            var color = ((Color)AppResources.GetColorBySignType(DataTransferer.TransferObject.SelectedSignType));
+            var color = (Color)AppResources.GetColorBySignType(DataTransferer.TransferObject.SelectedSignType);
             // Marker alpha is 170/255 in normal and highlighted states and 100/255 when pressed,
             // so the note stays visible beneath. Disabled markers are fully transparent.
             btn.colors = new ColorBlock
