@@ -76,7 +76,7 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
 
             // Refers to the two mark cascades, not the full-note ones, so the shift is measured on
             // the mark crops.
-            var _2000_Changes_Cascade = new ExtremumChangesCascade()
+            var extremumChangesCascade = new ExtremumChangesCascade()
             {
                 FrontCascade = frontSecondCascade,
                 AngleCascade = angleSecondCascade,
@@ -92,7 +92,7 @@ namespace Assets.Scenes.SignCheck.Scripts.BanknotesCascades
             {
                 BnkName = "2000",
                 HogCascades = new HogCascade[] { frontCascade, angleCascade },
-                ExtremumChangesCascade = _2000_Changes_Cascade,
+                ExtremumChangesCascade = extremumChangesCascade,
                 IsFlashLedActivate = false
             };
         }
