@@ -102,16 +102,7 @@ namespace Assets.Scripts
         {
             var acceleration = Input.acceleration;
 
-            float value = acceleration.x;
-
-            if (acceleration.z < 0)
-            {
-                value = value - StartAccelerometerPosition.x;
-            }
-            else
-            {
-                value = value - StartAccelerometerPosition.x;
-            }
+            float value = acceleration.x - StartAccelerometerPosition.x;
 
             var preValue = value > 0.75f ? 0.75f :
                                 value < -0.75f ? -0.75f :
